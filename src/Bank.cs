@@ -141,7 +141,7 @@ public class Bank :Dialog
 
     public void BuyItem(BankItem item)
     {
-        SoundControl.playSound("sound_buy");
+        SoundCollection.PlaySound("sound_buy");
         if (Main.user.lastLoginId == string.Empty)
         {
             Main.user.coins += item.value;

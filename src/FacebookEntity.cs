@@ -1,0 +1,9 @@
+/// <summary>
+/// A Facebook friend of the player.
+/// </summary>
+public class FacebookEntity
+{
+    public string Id;
+    public string FirstName;
+    public string LastName;
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// A goal of a collecting level in the info panel: how many of one ingredient are left to collect.
+/// </summary>
+public class IngradientTargetItem : MonoBehaviour
+{
+    public Vector2 defaultPosition;
+    public Text tf_count;
+
+    void Awake()
+    {
+        defaultPosition = GetComponent<RectTransform>().anchoredPosition;
+    }
+
+    /// <summary>
+    /// Shows the ingredient of that index, or hides the item when the level has none of it.
+    /// </summary>
+    public void Initialize(int index)
+    {
+        TaskCollectItems task = (TaskCollectItems)TaskManager.currentTask;
+        tf_count.text = task.ingradients[index].ToString();
+        gameObject.SetActive(task.ingradients[index] + task.ingradientsOnField[index] > 0);
+    }
+}

@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// Keeps Main.user and the booster counts in PlayerPrefs, one key per value.
+/// </summary>
+public static class LocalStorage
+{
+    public static void Save()
+    {
+        AppUser user = Main.user;
+        PlayerPrefs.SetInt("coins", user.coins);
+        PlayerPrefs.SetInt("lives", user.lives);
+        PlayerPrefs.SetString("levelsHistory", string.Join(",", user.levelsHistory));
+        PlayerPrefs.SetString("unlockedEpisodes", string.Join(",", user.unlockedEpisodes));
+        PlayerPrefs.SetString("tutorial", string.Join(",", user.tutorial));
+        PlayerPrefs.SetString("lastBonusAddedTime", user.lastBonusAddedTime.ToString());
+        PlayerPrefs.SetString("boosters", string.Join(",", Booster.list.Select(booster => booster.count)));
+    }
+
+    public static void Load()
+    {
+        AppUser user = new AppUser();
+        user.coins = PlayerPrefs.GetInt("coins", 0);
+        user.lives = PlayerPrefs.GetInt("lives", user.maxLives);
+        user.levelsHistory = ReadList("levelsHistory");
+        user.unlockedEpisodes = ReadList("unlockedEpisodes");
+        user.tutorial = ReadList("tutorial");
+        user.lastBonusAddedTime = long.Parse(PlayerPrefs.GetString("lastBonusAddedTime", "0"));
+        List<int> counts = ReadList("boosters");
+        for (int i = 0; i < Booster.list.Length; i++)
+        {
+            Booster.list[i].count = i < counts.Count ? counts[i] : 0;
+        }
+        Main.user = user;
+    }
+
+    static List<int> ReadList(string key)
+    {
+        string value = PlayerPrefs.GetString(key, "");
+        return value == "" ? new List<int>() : value.Split(',').Select(int.Parse).ToList();
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The start of the game: prepares the events and the dialogs' shadow, loads the player, then sets
+/// up the map and checks the daily bonus.
+/// </summary>
+public class Main : MonoBehaviour
+{
+    public static AppUser user;
+
+    void Awake()
+    {
+        GameEvents.Initialize();
+        DialogManager.showList.Clear();
+        DialogManager.shad = transform.FindChild("shad").gameObject;
+        DialogManager.shad.SetActive(false);
+        LocalStorage.Load();
+    }
+
+    void Start()
+    {
+        InitializeAnimators.Initialize();
+        Map.Instance.SetVisible(true);
+        Map.Instance.UpdateEpisodes();
+        Map.Instance.SetFocus(user.levelsHistory.Count);
+        Map.Instance.checkDailyBonus();
+    }
+
+    void OnApplicationQuit()
+    {
+        LocalStorage.Save();
+    }
+
+    public static long GetUnixTime()
+    {
+        return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+    }
+}

@@ -1,0 +1,110 @@
+// Stand-in for the game's server and the connection to it: answers ServerAPI's requests in-process,
+// one frame later, from in-memory accounts. While offline is set, every request raises OnFail instead.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public static class Http
+{
+    public static event Action OnFail;
+    public static bool offline;
+    public static Dictionary<string, Account> accounts = new Dictionary<string, Account>();
+    static Connection connection;
+    static int lastMessageId;
+
+    public class Account
+    {
+        public int coins;
+        public List<int> items = new List<int>();
+        public List<MessageEntity> inbox = new List<MessageEntity>();
+    }
+
+    class Connection : MonoBehaviour
+    {
+        public Queue<Action> answers = new Queue<Action>();
+
+        void Update()
+        {
+            for (int i = answers.Count; i > 0; i--)
+            {
+                answers.Dequeue()();
+            }
+        }
+    }
+
+    public static void Request(string method, Dictionary<string, object> args, Action<JSONObject> callback)
+    {
+        if (connection == null)
+        {
+            connection = new GameObject("Http").AddComponent<Connection>();
+        }
+        connection.answers.Enqueue(() =>
+        {
+            if (offline)
+            {
+                if (OnFail != null)
+                {
+                    OnFail();
+                }
+                return;
+            }
+            JSONObject answer = new JSONObject(Answer(method, args));
+            if (callback != null)
+            {
+                callback(answer);
+            }
+        });
+    }
+
+    public static void Reset()
+    {
+        offline = false;
+        OnFail = null;
+        accounts.Clear();
+        lastMessageId = 0;
+    }
+
+    public static Account GetAccount(string id)
+    {
+        if (!accounts.ContainsKey(id))
+        {
+            accounts[id] = new Account();
+        }
+        return accounts[id];
+    }
+
+    static string Answer(string method, Dictionary<string, object> args)
+    {
+        Account account = GetAccount((string)args["session"]);
+        switch (method)
+        {
+            case "syncCoin":
+                string messages = string.Join(",", account.inbox.Select(m => "{\"id\":" + m.id + ",\"item\":" + m.item + ",\"type\":" + m.type + ",\"sid\":\"" + m.sid + "\"}"));
+                return "{\"coins\":" + account.coins + ",\"messages\":[" + messages + "]}";
+            case "buyItems":
+                GoodsEntity goods = ShopGoods.items.Find(item => item.id == (int)args["id"]);
+                bool paid = goods != null && account.coins >= goods.cost;
+                if (paid)
+                {
+                    account.coins -= goods.cost;
+                    account.items.Add(goods.id);
+                }
+                return "{\"success\":" + (paid ? "true" : "false") + ",\"coins\":" + account.coins + "}";
+            case "saveBalance":
+                account.coins += (int)args["coins"];
+                return "{\"success\":true,\"coins\":" + account.coins + "}";
+            case "sendNotified":
+                foreach (string id in ((string)args["ids"]).Split(','))
+                {
+                    GetAccount(id).inbox.Add(new MessageEntity { id = ++lastMessageId, type = (int)args["type"], item = (int)args["item"], sid = (string)args["session"] });
+                }
+                account.inbox.RemoveAll(m => m.id == (int)args["id"]);
+                return "{\"success\":true}";
+            case "acceptGift":
+                account.inbox.RemoveAll(m => m.id == (int)args["id"]);
+                return "{\"success\":true}";
+        }
+        return "{\"success\":false}";
+    }
+}
