@@ -179,6 +179,7 @@ public class AskForHelp : Dialog
 
     public void UpdateInteractable()
     {
+        nChecked = friends.FindAll(friend => friend.isActive && friend.toggleTickIdle.isOn).Count;
         buttonSend.interactable = !(nChecked == 0);
     }
 
