@@ -1,0 +1,194 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class FriendsTests : GameTest
+{
+    const string Ask = "AskForHelp(Clone)/", NotConnect = "AskFriendsNotConnect(Clone)/", Unlock = "UnlockMoreLevelsAskFriends(Clone)/";
+
+    static bool Open(string dialog)
+    {
+        return EngineLoop.roots.Any(root => root.name + "/" == dialog && root.activeSelf);
+    }
+
+    static T[] Items<T>(string container) where T : Component
+    {
+        return Find(container).transform.Cast<Transform>().Select(child => child.GetComponent<T>()).ToArray();
+    }
+
+    static FriendItem[] Friends()
+    {
+        return Items<FriendItem>(Ask + "scrollContainer/itemsContainer");
+    }
+
+    static void LogIn()
+    {
+        FacebookInterface.Instance.Login();
+        EngineLoop.Run(0.05f);
+    }
+
+    /// <summary>
+    /// Each message is sent by a friend to the player through the server, as the friend's game would.
+    /// </summary>
+    static void Receive(params (string from, int type, int item)[] messages)
+    {
+        foreach (var message in messages)
+        {
+            ServerAPI.SendNotified(message.from, "100001", message.type, message.item);
+        }
+        EngineLoop.Frame();
+    }
+
+    [Fact]
+    public void AskingForLivesLoggedOutConnectsThenOpensAskForHelp()
+    {
+        Tap("Canvas/StatusBar/buttonLives");
+        Assert.True(Open(NotConnect));
+        Assert.Equal("Connect", Text(NotConnect + "buttonConnect/tf_buttonConnect"));
+        Tap(NotConnect + "buttonConnect");
+        Assert.True(Main.user.isLoggedOn);
+        Assert.Equal("100001", Main.user.lastLoginId);
+        Assert.Equal("100001", ServerData.test);
+        Assert.False(Open(NotConnect));
+        Assert.Equal("Ask friends for lives", Text(Ask + "tf_title"));
+        Assert.Equal(7, Friends().Length);
+    }
+
+    [Fact]
+    public void ACancelledLoginGivesTheButtonsBackAndConnectWorksAgain()
+    {
+        Tap("Canvas/StatusBar/buttonLives");
+        FB.cancelLogin = true;
+        Tap(NotConnect + "buttonConnect");
+        Assert.False(Main.user.isLoggedOn);
+        Assert.True(Interactable(NotConnect + "buttonConnect") && Interactable(NotConnect + "buttonClose"));
+        FB.cancelLogin = false;
+        Tap(NotConnect + "buttonConnect");
+        Assert.True(Open(Ask) && !Open(NotConnect));
+    }
+
+    [Fact]
+    public void AskForHelpListsSearchesChecksAndSendsToTheTickedFriends()
+    {
+        LogIn();
+        Tap("Canvas/StatusBar/buttonLives");
+        FriendItem[] friends = Friends();
+        Assert.Equal(new[] { "Anna", "Ben", "Clara", "David", "Emma", "Frank", "Grace" }, friends.Select(f => f.tf_firstName.text));
+        Assert.Equal("100002", friends[0].icon.sprite.name);
+        Vector2 first = friends[0].rect.anchoredPosition, second = friends[1].rect.anchoredPosition, third = friends[2].rect.anchoredPosition;
+        Assert.True(first.y == second.y && first.x != second.x && third.x == first.x && third.y < first.y);
+
+        Find(Ask + "searchBG/tf_search").GetComponent<Text>().text = "E";
+        EngineLoop.Frame();
+        Assert.Equal(new[] { "Anna", "Ben", "Clara", "Emma", "Grace" }, friends.Where(f => f.gameObject.activeSelf).Select(f => f.tf_firstName.text));
+        Tap(Ask + "buttonCheckAll");
+        Assert.DoesNotContain(friends, f => f.gameObject.activeSelf && f.toggleTickIdle.isOn);
+        Assert.False(Interactable(Ask + "buttonSend"));
+        Tap(Ask + "buttonCheckAll");
+        Assert.True(friends.All(f => f.toggleTickIdle.isOn));
+
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        Tap(Ask + "buttonSend");
+        Console.SetOut(console);
+        Assert.Equal("100002,100003,100004,100006,fb_friend_7", FB.requests.Last()[1]);
+        Assert.Contains("Ask_life {level: 1, count: 5}", log.ToString());
+        var asked = Http.GetAccount("100006").inbox.Single();
+        Assert.Equal((2, Booster.ITEM_GIFT_LIFE, "100001"), (asked.type, asked.item, asked.sid));
+        Assert.Empty(Http.GetAccount("100005").inbox);
+        // The hidden friends stay ticked, but none shown is: nobody left to send to.
+        Assert.DoesNotContain(friends, f => f.gameObject.activeSelf && f.toggleTickIdle.isOn);
+        Assert.False(Interactable(Ask + "buttonSend"));
+    }
+
+    [Fact]
+    public void AcceptAllAnswersRequestsTakesGiftsAndLeavesOtherMessages()
+    {
+        Receive(("100002", 2, Booster.ITEM_GIFT_LIFE), ("100003", 5, Booster.ITEM_GIFT_LIFE), ("100004", 3, Booster.ITEM_GIFT_LIFE));
+        LogIn();
+        Assert.Equal("3", Text("Canvas/StatusBar/textFieldMessages"));
+        Tap("Canvas/StatusBar/buttonMessages");
+        MessageItem[] items = Items<MessageItem>("Messages(Clone)/scrollRect/messagesContainer");
+        Assert.Equal(new[] { "100002", "100003", "100004" }, items.Select(m => m.icon.sprite.name));
+        Assert.Equal("asks you for a life", items[0].tf_message.text);
+
+        Tap("Messages(Clone)/buttonAcceptAll");
+        Assert.Equal(6, Main.user.lives);
+        Assert.Equal("1", Text("Canvas/StatusBar/textFieldMessages"));
+        MessageItem left = Messages.Instance.messages.Single();
+        Assert.Equal((5, new Vector2(5, -6)), (left.type, left.rect.anchoredPosition));
+        Assert.Equal(105, Find("Messages(Clone)/scrollRect/messagesContainer").GetComponent<RectTransform>().sizeDelta.y);
+        var gift = Http.GetAccount("100002").inbox.Single();
+        Assert.Equal((3, Booster.ITEM_GIFT_LIFE, "100001"), (gift.type, gift.item, gift.sid));
+        Assert.Equal(5, Http.GetAccount("100001").inbox.Single().type);
+    }
+
+    [Fact]
+    public void KeysFromThreeDistinctFriendsUnlockTheEpisodeOnlyAtItsEnd()
+    {
+        CheatsAndHelpers.SetLevelProgress(19);
+        Receive(("100002", 3, Booster.ITEM_OPEN_EPISODE));
+        LogIn();
+        Tap("Canvas/StatusBar/buttonMessages");
+        Tap("Messages(Clone)/buttonAcceptAll");
+        Assert.Empty(Map.Instance.episodes[0].sids);
+
+        CheatsAndHelpers.SetLevelProgress(20);
+        Receive(("100002", 3, Booster.ITEM_OPEN_EPISODE), ("100002", 3, Booster.ITEM_OPEN_EPISODE), ("100003", 3, Booster.ITEM_OPEN_EPISODE));
+        ServerAPI.SyncCoin(ServerData.StartGame);
+        EngineLoop.Frame();
+        Messages.Instance.InitInfo();
+        Tap("Messages(Clone)/buttonAcceptAll");
+        Assert.Equal(new[] { "100002", "100003" }, Map.Instance.episodes[0].sids);
+        Assert.False(Interactable(Chip(21)));
+
+        Receive(("100004", 3, Booster.ITEM_OPEN_EPISODE));
+        ServerAPI.SyncCoin(ServerData.StartGame);
+        EngineLoop.Frame();
+        Messages.Instance.InitInfo();
+        Tap("Messages(Clone)/buttonAcceptAll");
+        Assert.Equal(new[] { 2 }, Main.user.unlockedEpisodes);
+        Assert.True(Interactable(Chip(21)));
+        Assert.Empty(Http.GetAccount("100001").inbox);
+    }
+
+    [Fact]
+    public void UnlockMoreLevelsAsksForAKeyThroughConnectingWhenLoggedOut()
+    {
+        CheatsAndHelpers.SetLevelProgress(20);
+        UnlockMoreLevelsAskFriends.Instance.InitInfo();
+        Tap(Unlock + "avatar2");
+        Assert.False(Open(Unlock));
+        RectTransform map = Find("Canvas/Map/scrollView/mapPic").GetComponent<RectTransform>();
+        float before = map.anchoredPosition.y;
+        Tap(NotConnect + "buttonConnect");
+        Assert.NotEqual(before, map.anchoredPosition.y);
+        Assert.Equal("Ask friends for a key", Text(Ask + "tf_title"));
+        Tap(Ask + "buttonClose");
+
+        UnlockMoreLevelsAskFriends.Instance.InitInfo();
+        Tap(Unlock + "buttonEnter");
+        Assert.False(Open(Unlock) || Open(NotConnect));
+        Assert.Equal("Ask friends for a key", Text(Ask + "tf_title"));
+    }
+
+    [Fact]
+    public void AlertShowsRetryOnlyWithARetryActionAndRetryRunsIt()
+    {
+        int retries = 0;
+        Alert.Instance.ShowMessage("Lost", "", () => retries++);
+        Assert.Equal(("No connection", "Lost"), (Text("Alert(Clone)/tf_title"), Text("Alert(Clone)/tf_hint")));
+        Tap("Alert(Clone)/buttonRetryIdle");
+        Assert.Equal(1, retries);
+        Tap("Alert(Clone)/buttonClose");
+
+        Alert.Instance.ShowMessage("Try later", "Server busy");
+        Assert.Equal("Server busy", Text("Alert(Clone)/tf_title"));
+        Assert.False(Shown("Alert(Clone)/buttonRetryIdle"));
+        Assert.True(Shown("Alert(Clone)/tf_hint"));
+    }
+}
