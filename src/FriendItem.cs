@@ -2,8 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// A friend in AskForHelp's list. Ticking or unticking the friend updates the dialog's count of
-/// ticked friends.
+/// A friend in AskForHelp's list. Ticking or unticking the friend updates the dialog's Send button.
 /// </summary>
 public class FriendItem : MonoBehaviour
 {
@@ -25,7 +24,6 @@ public class FriendItem : MonoBehaviour
     void OnTickChanged(bool isOn)
     {
         togglePlusIdle.isOn = !isOn;
-        AskForHelp.Instance.nChecked += isOn ? 1 : -1;
         AskForHelp.Instance.UpdateInteractable();
     }
 }
