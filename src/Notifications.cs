@@ -84,7 +84,7 @@ public class Notifications
 		{	
 			System.DateTime dtNow = System.DateTime.Now;
 			System.DateTime dateTime = dtNow.AddSeconds((int) (((i + 1) * notificationsList[type].delaySeconds) * multiplier));
-			System.TimeSpan timeFromNow = dateTime - System.DateTime.Now;
+			System.TimeSpan timeFromNow = dateTime - dtNow;
 			if (notificationsList[type].alertMessage == "local_notif_5_days" && i > 0 && i < 4)
 			{
 				message = Localization.t("local_notif_every_5_" + i);
