@@ -39,7 +39,9 @@ public class LevelChip : MonoBehaviour
         {
             stars[i].SetActive(i < starsCount);
         }
-        iconHolder.gameObject.SetActive(id == played + 1);
+        // While the player's icon moves onto this chip (IconMove), its holder waits for the move's end.
+        bool iconComing = IconMove.Instance != null && IconMove.Instance.gameObject.activeSelf && IconMove.Instance.transform.parent == transform;
+        iconHolder.gameObject.SetActive(id == played + 1 && !iconComing);
     }
 
     /// <summary>
