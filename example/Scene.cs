@@ -236,6 +236,8 @@ public static class Scene
             Add<TutorialStep>(tutorial.transform.FindChild("tutorial" + i + "_1").gameObject);
         }
         tutorial.GetComponent<Tutorial>().width = 720;
+        // Its Awake does not hide it, so the prefab is kept hidden until the tutorial is shown.
+        tutorial.SetActive(false);
 
         GameObject unlockMore = Dialog("UnlockMoreLevelsAskFriends", typeof(UnlockMoreLevelsAskFriends), "tf_title", "tf_discription", "textFieldPrice");
         unlockMore.GetComponent<UnlockMoreLevelsAskFriends>().avatars = Children(unlockMore.transform, typeof(Image), "avatar1", "avatar2", "avatar3").Select(avatar => avatar.GetComponent<Image>()).ToArray();
