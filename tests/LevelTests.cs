@@ -1,0 +1,286 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Playing a level: its start, the info panels, the offers in play, the tutorial and its end. The
+/// match engine is not written: a finished move and a score change are raised here.
+/// </summary>
+public class LevelTests : GameTest
+{
+    const string Panel = "MainGame(Clone)/";
+
+    static void Progress(int played, int tutorials = 6)
+    {
+        CheatsAndHelpers.SetLevelProgress(played);
+        Main.user.tutorial.AddRange(Enumerable.Repeat(1, tutorials));
+    }
+
+    /// <summary>
+    /// Through the map: the level's chip, the booster help when it shows, then Play.
+    /// </summary>
+    static void Play(int id)
+    {
+        Map.Instance.UpdateLevelChips();
+        Map.Instance.SetFocus(id - 1);
+        EngineLoop.Frame();
+        Tap(Chip(id));
+        if (Shown("BoosterHelp(Clone)"))
+        {
+            Tap("BoosterHelp(Clone)/buttonClose");
+        }
+        Tap("LevelStart(Clone)/buttonPlay");
+        EngineLoop.Frame();
+    }
+
+    static void Moves(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            GameEvents.OnUserMoveFinished();
+            EngineLoop.Frame();
+        }
+    }
+
+    static void Score(long score)
+    {
+        Scores.current = score;
+        GameEvents.OnScoresChange();
+    }
+
+    static bool Up(string root)
+    {
+        return EngineLoop.roots.Any(r => r.name == root && r.activeSelf);
+    }
+
+    static Transform Slot(string panel, int i)
+    {
+        return Find(panel + "boosters/boostersHolder").transform.GetChild(i);
+    }
+
+    [Fact]
+    public void PlayLoadsTheLevelWithItsGoalFieldPanelAndTutorial()
+    {
+        Tap(Chip(1));
+        Assert.Equal("Level 1", Text("LevelStart(Clone)/tf_title"));
+        Assert.Equal("Score 500 points", Text("LevelStart(Clone)/tf_goal"));
+        Tap("LevelStart(Clone)/buttonPlay");
+        EngineLoop.Frame();
+
+        Assert.False(Shown("Canvas/Map"));
+        Assert.Equal(20, Level.moves);
+        Assert.Equal(typeof(Task), TaskManager.currentTask.GetType());
+        Assert.Equal(81, Cell.cells.Cast<Cell>().Count(cell => cell.ball != null));
+        Assert.True(Shown(Panel + "info/moves"));
+        Assert.Equal("20", Text(Panel + "info/moves/tfMovesNum"));
+        Assert.Equal("1", Text(Panel + "LevelIco/LevelNumer"));
+        Assert.False(Up("MainGameVertical(Clone)"));
+        Assert.True(Up("Tutorial(Clone)"));
+        Assert.Equal("Swap two candies to make a line of three.", Text("Tutorial(Clone)/tutorial1_1/tf_hint"));
+    }
+
+    [Fact]
+    public void ThePanelFollowsScoresAndMovesAndOffersBoostersAtTenAndFive()
+    {
+        Progress(9);
+        BoosterLolipop.instance.count = 2;
+        Play(10);
+        Assert.True(Shown(Panel + "info/targetScore"));
+        Assert.Equal("10", Text(Panel + "info/targetScore/ingradient1/tf_count"));
+        Assert.Equal("2", Slot(Panel, 0).Find("tf_count").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.True(Slot(Panel, 4).Find("lockIcon").gameObject.activeSelf);
+        Assert.False(Slot(Panel, 3).Find("lockIcon").gameObject.activeSelf);
+
+        Score(2000);
+        Assert.Equal("2000", Text(Panel + "info/scores/tfScoresNum"));
+        Assert.Equal(0.43f + 600 / 1400f * 0.22f, MainGame.Instance.progress.fillAmount, 4);
+        Assert.True(Shown(Panel + "info/stars/ScoreStar_1/star"));
+        Assert.Equal("play", Find(Panel + "info/stars/ScoreStar_1/star").GetComponent<Animator>().lastTrigger);
+        Assert.False(Shown(Panel + "info/stars/ScoreStar_2/star"));
+        Score(0);
+
+        Moves(15);
+        Assert.Equal("10", Text(Panel + "info/moves/tfMovesNum"));
+        Assert.True(Shown(Panel + "boosterMain"));
+        Assert.True(Find("MainGameVertical(Clone)/boosterMain").activeSelf);
+        Moves(4);
+        Assert.False(Shown(Panel + "boosterMain"));
+        Moves(1);
+        Assert.True(Shown(Panel + "boosterMain"));
+        Tap(Panel + "boosterMain");
+        Assert.True(Up("BoosterOffer(Clone)"));
+        Assert.Equal(BoosterExtraMoves.instance.title, Text("BoosterOffer(Clone)/tfBootsterName"));
+    }
+
+    [Fact]
+    public void ATimedLevelCountsDownAndEndsOnTimeWithSlotsThatTellWhyTheyAreShut()
+    {
+        Progress(10);
+        Screen.SetResolution(720, 1280, false);
+        Play(11);
+        const string Vertical = "MainGameVertical(Clone)/";
+        Assert.False(Up("MainGame(Clone)"));
+        Assert.IsType<TaskReachScoreTime>(TaskManager.currentTask);
+        Assert.False(Shown(Vertical + "info/moves"));
+        EngineLoop.Run(10);
+        Assert.Equal("01:20", Text(Vertical + "info/time/tfTimeNum"));
+        Assert.False(Globals.inputBlocked);
+
+        Program.Tap(Slot(Vertical, 3).gameObject);
+        Assert.Equal("This booster can't be used on this level.", Text("Canvas/BoosterBlocked/tf_hint"));
+        Program.Tap(Slot(Vertical, 4).gameObject);
+        Assert.Equal("Unlocks after level 12.", Text("Canvas/BoosterBlocked/tf_hint"));
+
+        Screen.SetResolution(1280, 720, false);
+        EngineLoop.Frame();
+        Assert.True(Up("MainGame(Clone)"));
+        Assert.False(Up("MainGameVertical(Clone)"));
+
+        Score(1500);
+        EngineLoop.Run(81);
+        Assert.True(Up("LevelCompleted(Clone)"));
+        Assert.Equal(1500, Main.user.levelsHistory[10]);
+    }
+
+    [Fact]
+    public void TheTutorialHighlightsItsStepAndSkipRecordsIt()
+    {
+        Play(1);
+        Assert.True(Shown("Canvas/field/foregroundShadow"));
+        Assert.True(Shown(Panel + "info/shadow"));
+        Assert.False(Cell.GetCell(2, 2).graphic.shadow.activeSelf);
+        Assert.True(Cell.GetCell(0, 0).graphic.shadow.activeSelf);
+        Assert.True(Cell.GetBall(3, 4).GetComponent<BoxCollider2D>().enabled);
+        Assert.False(Cell.GetBall(4, 4).GetComponent<BoxCollider2D>().enabled);
+        Assert.Equal(new[] { Cell.GetBall(2, 2), Cell.GetBall(3, 2) }, Globals.field.allowedSwitches);
+
+        Tap("Tutorial(Clone)/buttonSkip");
+        Assert.False(Up("Tutorial(Clone)"));
+        Assert.Equal(new[] { 1 }, Main.user.tutorial);
+        Assert.Equal("1", PlayerPrefs.GetString("tutorial", ""));
+        Assert.False(Shown("Canvas/field/foregroundShadow"));
+        Assert.False(Shown(Panel + "info/shadow"));
+        Assert.True(Cell.GetBall(4, 4).GetComponent<BoxCollider2D>().enabled);
+        Assert.Empty(Globals.field.allowedSwitches);
+
+        Score(600);
+        Moves(20);
+        Tap("LevelCompleted(Clone)/buttonClose");
+        Play(1);
+        Assert.False(Up("Tutorial(Clone)"));
+    }
+
+    [Fact]
+    public void TheTutorialsOfLevelsThreeAndFivePrepareTheirBallsAndAMoveEndsThem()
+    {
+        Progress(2, 2);
+        Play(3);
+        Assert.True(new[] { Cell.GetBall(6, 6), Cell.GetBall(6, 5), Cell.GetBall(7, 4) }.All(ball => ball.color == 4));
+        Moves(1);
+        Assert.False(Up("Tutorial(Clone)"));
+        Assert.Equal(3, Main.user.tutorial.Count);
+        Score(2200);
+        Moves(29);
+        Tap("LevelCompleted(Clone)/buttonClose");
+
+        Progress(4, 1);
+        Play(5);
+        Assert.Equal(Ball.Type.STRIPPED, Cell.GetBall(6, 3).type);
+        Assert.Equal(Ball.Type.WRAPPED, Cell.GetBall(6, 2).type);
+        Assert.True(Up("Tutorial(Clone)"));
+    }
+
+    [Fact]
+    public void LevelCompletedRecordsTheScoreUnlocksTheBoosterAndNextOpensTheNextLevel()
+    {
+        Progress(2);
+        Play(3);
+        Score(2200);
+        Moves(29);
+        Assert.False(Up("LevelCompleted(Clone)"));
+        Moves(1);
+        Assert.Equal("2200", Text("LevelCompleted(Clone)/tf_score"));
+        Assert.True(Shown("LevelCompleted(Clone)/star3"));
+        Assert.Equal(2200, Main.user.levelsHistory[2]);
+        Assert.EndsWith(",2200", PlayerPrefs.GetString("levelsHistory", ""));
+        Assert.True(Up("BoosterUnlocked(Clone)"));
+        Assert.Equal(3, BoosterLolipop.instance.count);
+
+        Tap("LevelCompleted(Clone)/buttonNext");
+        Assert.True(LevelCompleted.fromNextButton);
+        Assert.True(Shown("Canvas/Map"));
+        Assert.True(IconMove.Instance.gameObject.activeSelf);
+        EngineLoop.Run(3.5f);
+        Assert.False(Up("BoosterHelp(Clone)"));
+        Tap("BoosterUnlocked(Clone)/buttonContinue");
+        EngineLoop.Run(3.5f);
+        Assert.True(Up("BoosterHelp(Clone)"));
+        Assert.Equal(4, Level.current.id);
+    }
+
+    [Fact]
+    public void AReplayKeepsTheBestScoreAndAnEpisodeEndAsksForMoreLevels()
+    {
+        Progress(19);
+        Play(2);
+        Score(700);
+        Moves(25);
+        Assert.Equal(1000000, Main.user.levelsHistory[1]);
+        Assert.Equal(2, Level.GetStarsCount(1800));
+        Tap("LevelCompleted(Clone)/buttonClose");
+        EngineLoop.Run(3.5f);
+        Assert.False(Up("LevelStart(Clone)"));
+
+        Play(20);
+        Score(2400);
+        Moves(15);
+        Assert.Equal(1, Level.GetStarsCount(2400));
+        Assert.Equal(2400, Main.user.levelsHistory[19]);
+        Tap("LevelCompleted(Clone)/buttonNext");
+        EngineLoop.Run(3.5f);
+        Assert.True(Up("UnlockMoreLevelsAskFriends(Clone)"));
+    }
+
+    [Fact]
+    public void WholeColumnsShiftTheFieldAndInputIsBlockedAsTheRulesSay()
+    {
+        Progress(7);
+        Play(8);
+        Assert.True(Cell.GetCell(1, 4).isWhole);
+        Assert.Null(Cell.GetBall(8, 0));
+        Assert.NotNull(Cell.GetBall(2, 0));
+        Assert.Equal(1, Level.GetOffset());
+
+        Assert.False(Globals.inputBlocked);
+        Globals.tutorialTapStep = true;
+        Assert.True(Globals.inputBlocked);
+        Globals.tutorialTapStep = false;
+        Tap(Panel + "boosters/boostersHolder/boosterIcon(Clone)");
+        Assert.True(Up("BoosterOffer(Clone)"));
+        Assert.True(Globals.inputBlocked);
+        Tap("BoosterOffer(Clone)/buttonClose");
+        Moves(15);
+        Assert.True(Globals.inputBlocked);
+        Assert.False(Up("LevelCompleted(Clone)"));
+    }
+
+    [Fact]
+    public void TheMovesAnimationAddsAMoveWithoutASecondOffer()
+    {
+        Progress(9);
+        Play(10);
+        Moves(15);
+        MovesTextField field = Find(Panel + "info/moves/tfMovesNum").GetComponent<MovesTextField>();
+        bool ended = false;
+        GameEvents.OnMovesAnimationEnd += () => ended = true;
+        GameEvents.OnAddMovesAnimationPlay();
+        Assert.Equal("playAnimation", field.animator.lastTrigger);
+        Tap(Panel + "boosterMain");
+        Moves(1);
+        field.OnAnimationPike();
+        field.OnAnimationEnd();
+        Assert.Equal("10", Text(Panel + "info/moves/tfMovesNum"));
+        Assert.True(ended);
+        Assert.False(Shown(Panel + "boosterMain"));
+    }
+}
