@@ -44,18 +44,35 @@ public class ShopItem : MonoBehaviour
         SoundCollection.PlaySound("sound_click_button");
         if (Main.user.coins >= group.cost)
         {
-            Main.user.coins -= group.cost;
-            List<Booster> boosters = GetBoosters();
-            foreach (Booster booster in boosters)
+            if (Main.user.lastLoginId != string.Empty)
             {
-                booster.count += group.count;
-                booster.UpdateCount();
+                // A connected player pays on the server; the boosters come with its answer.
+                ServerAPI.BuyItems(delegate(JSONObject json)
+                {
+                    if (ServerData.BuyItemRespond(json))
+                    {
+                        AddBoosters();
+                    }
+                }, group.groupId);
+                return;
             }
-            BoosterBought.Instance.InitInfo(boosters, group);
+            Main.user.coins -= group.cost;
+            AddBoosters();
         }
         else
         {
             Bank.Instance.InitInfo();
         }
+    }
+
+    void AddBoosters()
+    {
+        List<Booster> boosters = GetBoosters();
+        foreach (Booster booster in boosters)
+        {
+            booster.count += group.count;
+            booster.UpdateCount();
+        }
+        BoosterBought.Instance.InitInfo(boosters, group);
     }
 }

@@ -83,12 +83,16 @@ public static class Http
                 string messages = string.Join(",", account.inbox.Select(m => "{\"id\":" + m.id + ",\"item\":" + m.item + ",\"type\":" + m.type + ",\"sid\":\"" + m.sid + "\"}"));
                 return "{\"coins\":" + account.coins + ",\"messages\":[" + messages + "]}";
             case "buyItems":
-                GoodsEntity goods = ShopGoods.items.Find(item => item.id == (int)args["id"]);
-                bool paid = goods != null && account.coins >= goods.cost;
+                // The ids of the shop's groups (1 to 3) are apart from the items' (101 up).
+                int itemId = (int)args["id"];
+                GoodsEntity goods = ShopGoods.items.Find(item => item.id == itemId);
+                GoodsGroupEntity group = ShopGoods.groups.Find(entity => entity.groupId == itemId);
+                int cost = goods != null ? goods.cost : group != null ? group.cost : int.MaxValue;
+                bool paid = account.coins >= cost;
                 if (paid)
                 {
-                    account.coins -= goods.cost;
-                    account.items.Add(goods.id);
+                    account.coins -= cost;
+                    account.items.Add(itemId);
                 }
                 return "{\"success\":" + (paid ? "true" : "false") + ",\"coins\":" + account.coins + "}";
             case "saveBalance":
