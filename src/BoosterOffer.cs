@@ -186,7 +186,7 @@ public class BoosterOffer : Dialog
 
 	internal void InitInfo(Booster booster)
 	{
-		
+		currentBoosterId = booster.id;
 		EventAnalysis.flurryController.Events (EventAnalysis._Buy_Booster_Click, "level", Level.current.id.ToString(), "boost", currentBoosterId.ToString(), "place", Globals.gameType.ToString());
 		
 		buttonBuy.interactable = true;
