@@ -9,11 +9,6 @@ public class FriendsTests : GameTest
 {
     const string Ask = "AskForHelp(Clone)/", NotConnect = "AskFriendsNotConnect(Clone)/", Unlock = "UnlockMoreLevelsAskFriends(Clone)/";
 
-    static bool Open(string dialog)
-    {
-        return EngineLoop.roots.Any(root => root.name + "/" == dialog && root.activeSelf);
-    }
-
     static T[] Items<T>(string container) where T : Component
     {
         return Find(container).transform.Cast<Transform>().Select(child => child.GetComponent<T>()).ToArray();
@@ -22,12 +17,6 @@ public class FriendsTests : GameTest
     static FriendItem[] Friends()
     {
         return Items<FriendItem>(Ask + "scrollContainer/itemsContainer");
-    }
-
-    static void LogIn()
-    {
-        FacebookInterface.Instance.Login();
-        EngineLoop.Run(0.05f);
     }
 
     /// <summary>

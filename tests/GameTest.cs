@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -21,11 +22,6 @@ public abstract class GameTest : IDisposable
         string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
         Directory.CreateDirectory(folder);
         Directory.SetCurrentDirectory(folder);
-        EngineLoop.Reset();
-        foreach (FieldInfo field in typeof(GameEvents).GetFields(BindingFlags.Public | BindingFlags.Static))
-        {
-            field.SetValue(null, null);
-        }
         typeof(FacebookInterface).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         FB.Reset();
         Http.Reset();
@@ -33,14 +29,20 @@ public abstract class GameTest : IDisposable
         ServerData.messageEntities.Clear();
         AndroidJavaObject.calls.Clear();
         Globals.tutorialTapStep = false;
-        Start();
+        Restart();
     }
 
     /// <summary>
-    /// Starts the game on the saves in the current folder.
+    /// Starts the game again on the saves in the current folder; a new process has no event
+    /// subscribers.
     /// </summary>
-    protected void Start()
+    protected static void Restart()
     {
+        EngineLoop.Reset();
+        foreach (FieldInfo field in typeof(GameEvents).GetFields(BindingFlags.Public | BindingFlags.Static))
+        {
+            field.SetValue(null, null);
+        }
         Scene.Build();
         EngineLoop.Frame();
     }
@@ -79,5 +81,55 @@ public abstract class GameTest : IDisposable
     protected static string Chip(int level)
     {
         return "Canvas/Map/scrollView/mapPic/levelChips/levelChip" + level;
+    }
+
+    /// <summary>
+    /// Whether the dialog (a root, "Name(Clone)") is open.
+    /// </summary>
+    protected static bool Open(string dialog)
+    {
+        return EngineLoop.roots.Any(root => root.name == dialog.TrimEnd('/') && root.activeSelf);
+    }
+
+    protected static void LogIn()
+    {
+        FacebookInterface.Instance.Login();
+        // The server's answer comes a frame later, and the status bar shows it on the next.
+        EngineLoop.Run(0.05f);
+    }
+
+    /// <summary>
+    /// Through the map: the level's chip, the booster help when it shows, then Play.
+    /// </summary>
+    protected static void Play(int id)
+    {
+        Map.Instance.UpdateLevelChips();
+        Map.Instance.SetFocus(id - 1);
+        EngineLoop.Frame();
+        Tap(Chip(id));
+        if (Open("BoosterHelp(Clone)"))
+        {
+            Tap("BoosterHelp(Clone)/buttonClose");
+        }
+        Tap("LevelStart(Clone)/buttonPlay");
+        EngineLoop.Frame();
+    }
+
+    /// <summary>
+    /// Finished moves, as the match engine would raise them.
+    /// </summary>
+    protected static void Moves(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            GameEvents.OnUserMoveFinished();
+            EngineLoop.Frame();
+        }
+    }
+
+    protected static void Score(long score)
+    {
+        Scores.current = score;
+        GameEvents.OnScoresChange();
     }
 }

@@ -16,43 +16,6 @@ public class LevelTests : GameTest
         Main.user.tutorial.AddRange(Enumerable.Repeat(1, tutorials));
     }
 
-    /// <summary>
-    /// Through the map: the level's chip, the booster help when it shows, then Play.
-    /// </summary>
-    static void Play(int id)
-    {
-        Map.Instance.UpdateLevelChips();
-        Map.Instance.SetFocus(id - 1);
-        EngineLoop.Frame();
-        Tap(Chip(id));
-        if (Shown("BoosterHelp(Clone)"))
-        {
-            Tap("BoosterHelp(Clone)/buttonClose");
-        }
-        Tap("LevelStart(Clone)/buttonPlay");
-        EngineLoop.Frame();
-    }
-
-    static void Moves(int count)
-    {
-        for (int i = 0; i < count; i++)
-        {
-            GameEvents.OnUserMoveFinished();
-            EngineLoop.Frame();
-        }
-    }
-
-    static void Score(long score)
-    {
-        Scores.current = score;
-        GameEvents.OnScoresChange();
-    }
-
-    static bool Up(string root)
-    {
-        return EngineLoop.roots.Any(r => r.name == root && r.activeSelf);
-    }
-
     static Transform Slot(string panel, int i)
     {
         return Find(panel + "boosters/boostersHolder").transform.GetChild(i);
@@ -74,8 +37,8 @@ public class LevelTests : GameTest
         Assert.True(Shown(Panel + "info/moves"));
         Assert.Equal("20", Text(Panel + "info/moves/tfMovesNum"));
         Assert.Equal("1", Text(Panel + "LevelIco/LevelNumer"));
-        Assert.False(Up("MainGameVertical(Clone)"));
-        Assert.True(Up("Tutorial(Clone)"));
+        Assert.False(Open("MainGameVertical(Clone)"));
+        Assert.True(Open("Tutorial(Clone)"));
         Assert.Equal("Swap two candies to make a line of three.", Text("Tutorial(Clone)/tutorial1_1/tf_hint"));
     }
 
@@ -108,7 +71,7 @@ public class LevelTests : GameTest
         Moves(1);
         Assert.True(Shown(Panel + "boosterMain"));
         Tap(Panel + "boosterMain");
-        Assert.True(Up("BoosterOffer(Clone)"));
+        Assert.True(Open("BoosterOffer(Clone)"));
         Assert.Equal(BoosterExtraMoves.instance.title, Text("BoosterOffer(Clone)/tfBootsterName"));
     }
 
@@ -119,7 +82,7 @@ public class LevelTests : GameTest
         Screen.SetResolution(720, 1280, false);
         Play(11);
         const string Vertical = "MainGameVertical(Clone)/";
-        Assert.False(Up("MainGame(Clone)"));
+        Assert.False(Open("MainGame(Clone)"));
         Assert.IsType<TaskReachScoreTime>(TaskManager.currentTask);
         Assert.False(Shown(Vertical + "info/moves"));
         EngineLoop.Run(10);
@@ -133,12 +96,12 @@ public class LevelTests : GameTest
 
         Screen.SetResolution(1280, 720, false);
         EngineLoop.Frame();
-        Assert.True(Up("MainGame(Clone)"));
-        Assert.False(Up("MainGameVertical(Clone)"));
+        Assert.True(Open("MainGame(Clone)"));
+        Assert.False(Open("MainGameVertical(Clone)"));
 
         Score(1500);
         EngineLoop.Run(81);
-        Assert.True(Up("LevelCompleted(Clone)"));
+        Assert.True(Open("LevelCompleted(Clone)"));
         Assert.Equal(1500, Main.user.levelsHistory[10]);
     }
 
@@ -155,7 +118,7 @@ public class LevelTests : GameTest
         Assert.Equal(new[] { Cell.GetBall(2, 2), Cell.GetBall(3, 2) }, Globals.field.allowedSwitches);
 
         Tap("Tutorial(Clone)/buttonSkip");
-        Assert.False(Up("Tutorial(Clone)"));
+        Assert.False(Open("Tutorial(Clone)"));
         Assert.Equal(new[] { 1 }, Main.user.tutorial);
         Assert.Equal("1", PlayerPrefs.GetString("tutorial", ""));
         Assert.False(Shown("Canvas/field/foregroundShadow"));
@@ -167,7 +130,7 @@ public class LevelTests : GameTest
         Moves(20);
         Tap("LevelCompleted(Clone)/buttonClose");
         Play(1);
-        Assert.False(Up("Tutorial(Clone)"));
+        Assert.False(Open("Tutorial(Clone)"));
     }
 
     [Fact]
@@ -177,7 +140,7 @@ public class LevelTests : GameTest
         Play(3);
         Assert.True(new[] { Cell.GetBall(6, 6), Cell.GetBall(6, 5), Cell.GetBall(7, 4) }.All(ball => ball.color == 4));
         Moves(1);
-        Assert.False(Up("Tutorial(Clone)"));
+        Assert.False(Open("Tutorial(Clone)"));
         Assert.Equal(3, Main.user.tutorial.Count);
         Score(2200);
         Moves(29);
@@ -187,7 +150,7 @@ public class LevelTests : GameTest
         Play(5);
         Assert.Equal(Ball.Type.STRIPPED, Cell.GetBall(6, 3).type);
         Assert.Equal(Ball.Type.WRAPPED, Cell.GetBall(6, 2).type);
-        Assert.True(Up("Tutorial(Clone)"));
+        Assert.True(Open("Tutorial(Clone)"));
     }
 
     [Fact]
@@ -197,13 +160,13 @@ public class LevelTests : GameTest
         Play(3);
         Score(2200);
         Moves(29);
-        Assert.False(Up("LevelCompleted(Clone)"));
+        Assert.False(Open("LevelCompleted(Clone)"));
         Moves(1);
         Assert.Equal("2200", Text("LevelCompleted(Clone)/tf_score"));
         Assert.True(Shown("LevelCompleted(Clone)/star3"));
         Assert.Equal(2200, Main.user.levelsHistory[2]);
         Assert.EndsWith(",2200", PlayerPrefs.GetString("levelsHistory", ""));
-        Assert.True(Up("BoosterUnlocked(Clone)"));
+        Assert.True(Open("BoosterUnlocked(Clone)"));
         Assert.Equal(3, BoosterLolipop.instance.count);
 
         Tap("LevelCompleted(Clone)/buttonNext");
@@ -211,10 +174,10 @@ public class LevelTests : GameTest
         Assert.True(Shown("Canvas/Map"));
         Assert.True(IconMove.Instance.gameObject.activeSelf);
         EngineLoop.Run(3.5f);
-        Assert.False(Up("BoosterHelp(Clone)"));
+        Assert.False(Open("BoosterHelp(Clone)"));
         Tap("BoosterUnlocked(Clone)/buttonContinue");
         EngineLoop.Run(3.5f);
-        Assert.True(Up("BoosterHelp(Clone)"));
+        Assert.True(Open("BoosterHelp(Clone)"));
         Assert.Equal(4, Level.current.id);
     }
 
@@ -229,7 +192,7 @@ public class LevelTests : GameTest
         Assert.Equal(2, Level.GetStarsCount(1800));
         Tap("LevelCompleted(Clone)/buttonClose");
         EngineLoop.Run(3.5f);
-        Assert.False(Up("LevelStart(Clone)"));
+        Assert.False(Open("LevelStart(Clone)"));
 
         Play(20);
         Score(2400);
@@ -238,7 +201,7 @@ public class LevelTests : GameTest
         Assert.Equal(2400, Main.user.levelsHistory[19]);
         Tap("LevelCompleted(Clone)/buttonNext");
         EngineLoop.Run(3.5f);
-        Assert.True(Up("UnlockMoreLevelsAskFriends(Clone)"));
+        Assert.True(Open("UnlockMoreLevelsAskFriends(Clone)"));
     }
 
     [Fact]
@@ -256,12 +219,12 @@ public class LevelTests : GameTest
         Assert.True(Globals.inputBlocked);
         Globals.tutorialTapStep = false;
         Tap(Panel + "boosters/boostersHolder/boosterIcon(Clone)");
-        Assert.True(Up("BoosterOffer(Clone)"));
+        Assert.True(Open("BoosterOffer(Clone)"));
         Assert.True(Globals.inputBlocked);
         Tap("BoosterOffer(Clone)/buttonClose");
         Moves(15);
         Assert.True(Globals.inputBlocked);
-        Assert.False(Up("LevelCompleted(Clone)"));
+        Assert.False(Open("LevelCompleted(Clone)"));
     }
 
     [Fact]

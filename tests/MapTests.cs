@@ -8,19 +8,6 @@ public class MapTests : GameTest
 {
     const string Bonus = "Canvas/Map/buttonDailyBonusIdle";
 
-    /// <summary>
-    /// Quits and starts the game again on the same saves; a new process has no event subscribers.
-    /// </summary>
-    void Restart()
-    {
-        EngineLoop.Reset();
-        foreach (FieldInfo field in typeof(GameEvents).GetFields(BindingFlags.Public | BindingFlags.Static))
-        {
-            field.SetValue(null, null);
-        }
-        Start();
-    }
-
     static AndroidJavaObject.CallRecord LastCall()
     {
         return AndroidJavaObject.calls.Last();

@@ -8,20 +8,9 @@ public class ShopTests : GameTest
 {
     const string Help = "BoosterHelp(Clone)/", Offer = "BoosterOffer(Clone)/", Unlock = "UnlockMoreLevelsAskFriends(Clone)/";
 
-    static bool Open(string dialog)
-    {
-        return EngineLoop.roots.Any(root => root.name == dialog && root.activeSelf);
-    }
-
     static int Server
     {
         get { return Http.GetAccount(FB.UserId).coins; }
-    }
-
-    static void Login()
-    {
-        FacebookInterface.Instance.Login();
-        EngineLoop.Frame();
     }
 
     /// <summary>
@@ -34,31 +23,11 @@ public class ShopTests : GameTest
         Tap("Bank(Clone)/buttonClose");
     }
 
-    /// <summary>
-    /// Starts the level from its chip, the levels before it completed.
-    /// </summary>
-    static void Play(int level)
-    {
-        CheatsAndHelpers.SetLevelProgress(level - 1);
-        Map.Instance.UpdateLevelChips();
-        Map.Instance.SetFocus(level - 1);
-        EngineLoop.Frame();
-        Tap(Chip(level));
-        if (Open("BoosterHelp(Clone)"))
-        {
-            Tap(Help + "buttonClose");
-        }
-        Tap("LevelStart(Clone)/buttonPlay");
-        EngineLoop.Frame();
-    }
-
     static void Complete()
     {
-        Scores.current = 100000;
-        GameEvents.OnScoresChange();
+        Score(100000);
         Level.moves = 1;
-        GameEvents.OnUserMoveFinished();
-        EngineLoop.Frame();
+        Moves(1);
     }
 
     static GameObject Slot(int i)
@@ -86,7 +55,7 @@ public class ShopTests : GameTest
     [Fact]
     public void OnlineTheBankSavesTheBalanceOnTheServer()
     {
-        Login();
+        LogIn();
         Tap("Canvas/StatusBar/buttonCoins");
         Program.Tap(Bank.Instance.bankItems[4].buttonBuy.gameObject);
         Assert.Equal(0, Main.user.coins);
@@ -131,7 +100,7 @@ public class ShopTests : GameTest
     [Fact]
     public void OnlineTheShopPaysOnTheServer()
     {
-        Login();
+        LogIn();
         Fund();
         Tap("Canvas/StatusBar/buttonShop");
         Tap("Shop(Clone)/popupBG/item1/buttonBuy");
@@ -142,6 +111,7 @@ public class ShopTests : GameTest
     [Fact]
     public void AnEmptySlotOffersItsBoosterForCoins()
     {
+        CheatsAndHelpers.SetLevelProgress(3);
         Play(4);
         System.IO.TextWriter output = System.Console.Out;
         System.IO.StringWriter log = new System.IO.StringWriter();
@@ -163,8 +133,9 @@ public class ShopTests : GameTest
     [Fact]
     public void OnlineTheOfferPaysOnTheServerAndAFailureGivesTheButtonBack()
     {
-        Login();
+        LogIn();
         Fund();
+        CheatsAndHelpers.SetLevelProgress(3);
         Play(4);
         Program.Tap(Slot(0));
         Http.offline = true;
@@ -204,7 +175,7 @@ public class ShopTests : GameTest
         Assert.Equal((10, 1), (Main.user.coins, done));
         Assert.True(Open("Bank(Clone)"));
 
-        Login();
+        LogIn();
         Fund();
         BoosterOffer.Instance.BuyBoosterById(Booster.ITEM_OPEN_EPISODE, () => done++, () => failed++);
         Assert.Equal(1, done);
@@ -264,6 +235,7 @@ public class ShopTests : GameTest
     [Fact]
     public void ALockedSlotNamesTheLevelThatUnlocksItAndANotAllowedOneSaysSo()
     {
+        CheatsAndHelpers.SetLevelProgress(10);
         Play(11);
         Program.Tap(Slot(4));
         Assert.Equal("Unlocks after level 12.", Text("Canvas/BoosterBlocked/tf_hint"));
@@ -274,6 +246,7 @@ public class ShopTests : GameTest
     [Fact]
     public void CompletingABoostersLevelFirstUnlocksItAndTheMapWaitsForBothDialogs()
     {
+        CheatsAndHelpers.SetLevelProgress(2);
         Play(3);
         Complete();
         Assert.Equal(("Lollipop", 3), (Text("BoosterUnlocked(Clone)/tf_booster_name"), BoosterLolipop.instance.count));
@@ -294,6 +267,7 @@ public class ShopTests : GameTest
     [Fact]
     public void AtAnEpisodesEndTheNextEpisodeIsBoughtWithCoins()
     {
+        CheatsAndHelpers.SetLevelProgress(19);
         Play(20);
         Map.Instance.episodes[0].sids.Add("100002");
         Complete();
