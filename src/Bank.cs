@@ -173,7 +173,7 @@ public class Bank :Dialog
         {
             Main.user.coins += bankItems[count - index].value;
             Debug.Log(bankItems[count - index].value + " coins bought successfully");
-            coinsBought.Show(count - index);
+            coinsBought.Show(index);
         }
         else
         {
@@ -185,7 +185,7 @@ public class Bank :Dialog
 				Action<JSONObject> successBuyCallback = (JSONObject json) => {
 					if (ServerData.BuyItemRespond (json)) {
 						Debug.Log (bankItems [count - index].value + " coins bought successfully");
-						coinsBought.Show (count - index);
+						coinsBought.Show (index);
 					}
 				};
 

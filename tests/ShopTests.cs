@@ -73,6 +73,7 @@ public class ShopTests : GameTest
         Bank.Instance.BuyItemFinish(0, "receipt");
         Bank.Instance.CanselBuy(3);
         Assert.Equal(50, Main.user.coins);
+        Assert.True(Shown("Bank(Clone)/coinsBought/coin1"));
         Assert.True(items[4].buttonBuy.interactable && items[1].buttonBuy.interactable);
         Assert.Same(items[0], Bank.Instance.GetBankItem(4));
     }
