@@ -167,7 +167,7 @@ public class LevelTests : GameTest
         Assert.Equal(2200, Main.user.levelsHistory[2]);
         Assert.EndsWith(",2200", PlayerPrefs.GetString("levelsHistory", ""));
         Assert.True(Open("BoosterUnlocked(Clone)"));
-        Assert.Equal(3, BoosterLolipop.instance.count);
+        Assert.Equal(("Lollipop", 3), (Text("BoosterUnlocked(Clone)/tf_booster_name"), BoosterLolipop.instance.count));
 
         Tap("LevelCompleted(Clone)/buttonNext");
         Assert.True(LevelCompleted.fromNextButton);

@@ -23,13 +23,6 @@ public class ShopTests : GameTest
         Tap("Bank(Clone)/buttonClose");
     }
 
-    static void Complete()
-    {
-        Score(100000);
-        Level.moves = 1;
-        Moves(1);
-    }
-
     static GameObject Slot(int i)
     {
         return MainGame.Instance.boostersHolder.transform.Cast<Transform>().ElementAt(i).gameObject;
@@ -245,19 +238,9 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void CompletingABoostersLevelFirstUnlocksItAndTheMapWaitsForBothDialogs()
+    public void BoosterUnlockedShowsOnlyWhenItsLevelIsTheNextOne()
     {
-        CheatsAndHelpers.SetLevelProgress(2);
-        Play(3);
-        Complete();
-        Assert.Equal(("Lollipop", 3), (Text("BoosterUnlocked(Clone)/tf_booster_name"), BoosterLolipop.instance.count));
-        Tap("LevelCompleted(Clone)/buttonNext");
-        EngineLoop.Run(3.5f);
-        Assert.False(Open("BoosterHelp(Clone)"));
-        Tap("BoosterUnlocked(Clone)/buttonContinue");
-        EngineLoop.Run(3.5f);
-        Assert.True(Open("BoosterHelp(Clone)"));
-
+        CheatsAndHelpers.SetLevelProgress(3);
         BoosterLolipop.instance.count = 7;
         Level.current = LevelsData.getLevel(3);
         BoosterUnlocked.Instance.InitInfo();
@@ -268,12 +251,9 @@ public class ShopTests : GameTest
     [Fact]
     public void AtAnEpisodesEndTheNextEpisodeIsBoughtWithCoins()
     {
-        CheatsAndHelpers.SetLevelProgress(19);
-        Play(20);
+        CheatsAndHelpers.SetLevelProgress(20);
         Map.Instance.episodes[0].sids.Add("100002");
-        Complete();
-        Tap("LevelCompleted(Clone)/buttonNext");
-        EngineLoop.Run(3.5f);
+        UnlockMoreLevelsAskFriends.Instance.InitInfo();
         Assert.Equal("60", Text(Unlock + "textFieldPrice"));
         Assert.Equal("100002", Find(Unlock + "avatar1").GetComponent<Image>().sprite.name);
         Tap(Unlock + "buttonBuyIdle");
