@@ -12,17 +12,13 @@ public class Cell
 
     public static Cell[,] cells = new Cell[0, 0];
 
-    public int x;
-    public int y;
     public bool isWhole;
     public bool hasGlass;
     public Ball ball;
     public CellGraphic graphic;
 
-    public Cell(int x, int y, string[] codes)
+    public Cell(string[] codes)
     {
-        this.x = x;
-        this.y = y;
         isWhole = codes.Any(code => WHOLE_CODES.Contains(code));
         hasGlass = codes.Any(code => GLASS_CODES.Contains(code));
     }

@@ -35,7 +35,7 @@ public class Field : MonoBehaviour
         {
             for (int y = 0; y < size; y++)
             {
-                Cell cell = new Cell(x, y, level.levelMap[x][y]);
+                Cell cell = new Cell(level.levelMap[x][y]);
                 Vector3 position = new Vector3(x * GameConfig.CELL_SIZE_X, -y * GameConfig.CELL_SIZE_Y, 0);
                 cell.graphic = Instantiate(GameConfig.CELL_GRAPHIC).GetComponent<CellGraphic>();
                 cell.graphic.transform.SetParent(transform);
