@@ -6,6 +6,8 @@
 //   show             prints the active objects with their texts, toggles and buttons
 //   screen W H       sets the screen size
 //   menu PATH ITEM   runs a [ContextMenu] item on the object at PATH, as the editor does
+//   swap X1 Y1 X2 Y2 swaps the balls of two neighbouring cells (the match engine stand-in)
+//   pick X Y         taps the ball of a cell, which uses an activated booster
 //   quit
 using System;
 using System.Globalization;
@@ -65,6 +67,7 @@ public static class Program
                 {
                     Show(root.transform, 0);
                 }
+                ShowField();
                 break;
             case "screen":
                 string[] size = args.Split(' ');
@@ -73,6 +76,20 @@ public static class Program
             case "menu":
                 string[] menu = args.Split(' ', 2);
                 Menu(menu[0], menu[1]);
+                break;
+            case "swap":
+                int[] cells = args.Split(' ').Select(int.Parse).ToArray();
+                if (!MatchEngine.Swap(cells[0], cells[1], cells[2], cells[3]))
+                {
+                    Console.WriteLine("Can't swap");
+                }
+                break;
+            case "pick":
+                int[] cell = args.Split(' ').Select(int.Parse).ToArray();
+                if (!MatchEngine.Pick(cell[0], cell[1]))
+                {
+                    Console.WriteLine("Can't pick");
+                }
                 break;
             case "quit":
                 EngineLoop.Quit();
@@ -153,6 +170,28 @@ public static class Program
         foreach (Transform child in target)
         {
             Show(child, depth + 1);
+        }
+    }
+
+    /// <summary>
+    /// The field while it is shown: a row for each y, the balls' colours by x, a hole as '.' and a
+    /// cell with glass marked '*'.
+    /// </summary>
+    static void ShowField()
+    {
+        if (Globals.field == null || !Globals.field.gameObject.activeSelf)
+        {
+            return;
+        }
+        for (int y = 0; y < Cell.cells.GetLength(1); y++)
+        {
+            string row = "";
+            for (int x = 0; x < Cell.cells.GetLength(0); x++)
+            {
+                Cell cell = Cell.GetCell(x, y);
+                row += ((cell.ball == null ? "." : cell.ball.color.ToString()) + (cell.hasGlass ? "*" : "")).PadRight(3);
+            }
+            Console.WriteLine("field " + y + ": " + row.TrimEnd());
         }
     }
 
