@@ -8,6 +8,12 @@ public class BlockerIngridient : MonoBehaviour
 {
     public Text tf_count;
 
+    void Awake()
+    {
+        // A glass breaks only with a ball that scores.
+        GameEvents.OnScoresChange += Init;
+    }
+
     public void Init()
     {
         int glasses = 0;

@@ -8,10 +8,12 @@ public class IngradientTargetItem : MonoBehaviour
 {
     public Vector2 defaultPosition;
     public Text tf_count;
+    int index;
 
     void Awake()
     {
         defaultPosition = GetComponent<RectTransform>().anchoredPosition;
+        GameEvents.OnIngradientsUpdated += OnIngradientsUpdated;
     }
 
     /// <summary>
@@ -19,8 +21,14 @@ public class IngradientTargetItem : MonoBehaviour
     /// </summary>
     public void Initialize(int index)
     {
+        this.index = index;
         TaskCollectItems task = (TaskCollectItems)TaskManager.currentTask;
         tf_count.text = task.ingradients[index].ToString();
         gameObject.SetActive(task.ingradients[index] + task.ingradientsOnField[index] > 0);
+    }
+
+    void OnIngradientsUpdated(Ball sender)
+    {
+        tf_count.text = ((TaskCollectItems)TaskManager.currentTask).ingradients[index].ToString();
     }
 }

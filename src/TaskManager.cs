@@ -27,6 +27,9 @@ public class TaskManager
             case Type.COLLECT_ITEMS:
                 currentTask = new TaskCollectItems(level);
                 break;
+            case Type.BLOW_ALL_GLASSES:
+                currentTask = new TaskBlowAllGlasses();
+                break;
             default:
                 currentTask = new Task();
                 break;
