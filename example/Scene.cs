@@ -43,7 +43,8 @@ public static class Scene
         GameObject field = Make(canvas.transform, "field", typeof(Field));
         Make(field.transform, "foregroundShadow", typeof(Image));
         GameObject background = Make(field.transform, "fieldBackground", typeof(Image), typeof(FieldBackground));
-        Make(background.transform, "shadow", typeof(Image));
+        // The shadows wait hidden until the tutorial or a booster shows them.
+        Make(background.transform, "shadow", typeof(Image)).SetActive(false);
         background.GetComponent<FieldBackground>().episodeBackgrounds = Arts("episodeBackground", 9);
         Make(canvas.transform, "HighScores", typeof(HighScores));
         GameObject blocked = Make(canvas.transform, "BoosterBlocked", typeof(BoosterBlocked));
@@ -126,7 +127,7 @@ public static class Scene
         config.ballGraphic = Make(prefabs, "ball", typeof(Image), typeof(BoxCollider2D), typeof(Ball));
         config.ballGraphic.GetComponent<Ball>().blowAnimation = new RuntimeAnimatorController();
         config.cellGraphic = Make(prefabs, "cell", typeof(Image), typeof(CellGraphic));
-        Make(config.cellGraphic.transform, "shadow", typeof(Image));
+        Make(config.cellGraphic.transform, "shadow", typeof(Image)).SetActive(false);
         foreach (FieldInfo field in typeof(GameConfig).GetFields().Where(f => f.Name.StartsWith("boosterIcon")))
         {
             GameObject icon = Make(prefabs, field.Name, typeof(Image));
