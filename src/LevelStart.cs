@@ -87,6 +87,7 @@ public class LevelStart : Dialog
     {
         Level.Initialize(levelId);
         Scores.current = 0;
+        GameEvents.OnScoresChange();
         TaskManager.CreateTask(Level.current);
         Globals.endGameInitialized = false;
         Globals.gameEndingStarted = false;
