@@ -159,12 +159,12 @@ public class Map : MonoBehaviour
     void EndGameDialogClosedHandler()
     {
         // Level 125 gets neither a next-level timer nor an unlock prompt, only a chip refresh.
-        // Level 10 counts as an ordinary level here. Other episode ends (20, 35, ...) open the
-        // ask-friends dialog after 3 s. The next level opens after 3 s on a first completion and
-        // after 2.5 s otherwise.
+        // Level 10, and an episode end whose next episode is already unlocked, count as ordinary
+        // levels here. Other episode ends (20, 35, ...) open the ask-friends dialog after 3 s. The
+        // next level opens after 3 s on a first completion and after 2.5 s otherwise.
         if (LevelCompleted.Instance.dialogsToClose.Count == 0 && fromLevelCompleted && Level.current.id != 125)
         {
-            if (!Instance.episodeEndLevels.Contains(Level.current.id) || Level.current.id == 10)
+            if (!Instance.episodeEndLevels.Contains(Level.current.id) || Level.current.id == 10 || Main.user.unlockedEpisodes.Contains(Instance.episodeEndLevels.IndexOf(Level.current.id) + 1))
             {
                 if (LevelCompleted.fromNextButton)
                     LevelStart.nextLevelTimer = SimpleTimer.SetTimeout<int>(LevelCompleted.Instance.ShowNextLevel, Level.current.firstTime ? 3f : 2.5f, Level.current.id + 1);
