@@ -43,7 +43,13 @@ public class Field : MonoBehaviour
                 if (!cell.isWhole)
                 {
                     cell.ball = Instantiate(GameConfig.BALL_SIMPlE_GRAPHIC).GetComponent<Ball>();
-                    cell.ball.color = Globals.rand.Next(level.ballsCount);
+                    // No line stands at the start: a colour that lines up with the two balls
+                    // before it, across or down, is drawn again.
+                    do
+                    {
+                        cell.ball.color = Globals.rand.Next(level.ballsCount);
+                    }
+                    while (LinesUp(x - 1, y, x - 2, y, cell.ball.color) || LinesUp(x, y - 1, x, y - 2, cell.ball.color));
                     cell.ball.transform.SetParent(transform);
                     cell.ball.transform.localPosition = position;
                 }
@@ -52,5 +58,12 @@ public class Field : MonoBehaviour
         }
         allowedSwitches = new List<Ball>();
         GameEvents.OnFieldInitialized();
+    }
+
+    static bool LinesUp(int x1, int y1, int x2, int y2, int color)
+    {
+        Ball first = Cell.GetBall(x1, y1);
+        Ball second = Cell.GetBall(x2, y2);
+        return first != null && second != null && first.color == color && second.color == color;
     }
 }
