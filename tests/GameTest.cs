@@ -29,6 +29,7 @@ public abstract class GameTest : IDisposable
         ServerData.messageEntities.Clear();
         AndroidJavaObject.calls.Clear();
         Globals.tutorialTapStep = false;
+        Globals.rand = new MTRandom(12345);
         Restart();
     }
 
@@ -116,20 +117,29 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
-    /// Finished moves, as the match engine would raise them.
+    /// Moves through the match engine. Each first colours the field so that no colour comes twice
+    /// in three cells across or down ((x + 2y) % 5) and gives its first rows a sixth colour, then
+    /// swaps the first two neighbouring balls of a row: a full row scores 540, and more when the
+    /// new colours line up. A single new colour can't line up on such a field.
     /// </summary>
-    protected static void Moves(int count)
+    protected static void Moves(int count, int rows = 0)
     {
         for (int i = 0; i < count; i++)
         {
-            GameEvents.OnUserMoveFinished();
+            int[] pair = null;
+            for (int y = 0; y < GameConfig.FIELD_SIZE; y++)
+            {
+                for (int x = 0; x < GameConfig.FIELD_SIZE; x++)
+                {
+                    if (Cell.GetBall(x, y) != null)
+                    {
+                        Cell.GetBall(x, y).color = y < rows ? 5 : (x + 2 * y) % 5;
+                        pair = pair ?? (Cell.GetBall(x + 1, y) != null ? new[] { x, y } : null);
+                    }
+                }
+            }
+            Assert.True(MatchEngine.Swap(pair[0], pair[1], pair[0] + 1, pair[1]));
             EngineLoop.Frame();
         }
-    }
-
-    protected static void Score(long score)
-    {
-        Scores.current = score;
-        GameEvents.OnScoresChange();
     }
 }

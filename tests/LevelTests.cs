@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Playing a level: its start, the info panels, the offers in play, the tutorial and its end. The
-/// match engine is not written: a finished move and a score change are raised here.
+/// Playing a level: its start, the info panels, the offers in play, the tutorial, the goals and the
+/// end. The moves go through the match engine's stand-in.
 /// </summary>
 public class LevelTests : GameTest
 {
@@ -34,8 +34,18 @@ public class LevelTests : GameTest
         Assert.Equal(20, Level.moves);
         Assert.Equal(typeof(Task), TaskManager.currentTask.GetType());
         Assert.Equal(81, Cell.cells.Cast<Cell>().Count(cell => cell.ball != null));
+        // No line of three stands at the start, down (x, y) or across (y, x).
+        for (int x = 0; x < 9; x++)
+        {
+            for (int y = 0; y < 7; y++)
+            {
+                Assert.False(Cell.GetBall(x, y).color == Cell.GetBall(x, y + 1).color && Cell.GetBall(x, y).color == Cell.GetBall(x, y + 2).color);
+                Assert.False(Cell.GetBall(y, x).color == Cell.GetBall(y + 1, x).color && Cell.GetBall(y, x).color == Cell.GetBall(y + 2, x).color);
+            }
+        }
         Assert.True(Shown(Panel + "info/moves"));
         Assert.Equal("20", Text(Panel + "info/moves/tfMovesNum"));
+        Assert.Equal("0", Text(Panel + "info/scores/tfScoresNum"));
         Assert.Equal("1", Text(Panel + "LevelIco/LevelNumer"));
         Assert.False(Open("MainGameVertical(Clone)"));
         Assert.True(Open("Tutorial(Clone)"));
@@ -53,16 +63,21 @@ public class LevelTests : GameTest
         Assert.Equal("2", Slot(Panel, 0).Find("tf_count").GetComponent<UnityEngine.UI.Text>().text);
         Assert.True(Slot(Panel, 4).Find("lockIcon").gameObject.activeSelf);
         Assert.False(Slot(Panel, 3).Find("lockIcon").gameObject.activeSelf);
+        Assert.False(Cell.GetCell(0, 0).graphic.shadow.activeSelf);
 
-        Score(2000);
-        Assert.Equal("2000", Text(Panel + "info/scores/tfScoresNum"));
-        Assert.Equal(0.43f + 600 / 1400f * 0.22f, MainGame.Instance.progress.fillAmount, 4);
+        // Three rows with two glasses in them.
+        Moves(1, 3);
+        long score = Scores.current;
+        Assert.InRange(score, 1400, 2799);
+        Assert.Equal(score.ToString(), Text(Panel + "info/scores/tfScoresNum"));
+        Assert.Equal(0.43f + (score - 1400) / 1400f * 0.22f, MainGame.Instance.progress.fillAmount, 4);
         Assert.True(Shown(Panel + "info/stars/ScoreStar_1/star"));
         Assert.Equal("play", Find(Panel + "info/stars/ScoreStar_1/star").GetComponent<Animator>().lastTrigger);
         Assert.False(Shown(Panel + "info/stars/ScoreStar_2/star"));
-        Score(0);
+        string glasses = Text(Panel + "info/targetScore/ingradient1/tf_count");
+        Assert.InRange(int.Parse(glasses), 0, 8);
 
-        Moves(15);
+        Moves(14);
         Assert.Equal("10", Text(Panel + "info/moves/tfMovesNum"));
         Assert.True(Shown(Panel + "boosterMain"));
         Assert.True(Find("MainGameVertical(Clone)/boosterMain").activeSelf);
@@ -73,6 +88,19 @@ public class LevelTests : GameTest
         Tap(Panel + "boosterMain");
         Assert.True(Open("BoosterOffer(Clone)"));
         Assert.Equal(BoosterExtraMoves.instance.title, Text("BoosterOffer(Clone)/tfBootsterName"));
+        Tap("BoosterOffer(Clone)/buttonClose");
+
+        // The activated lollipop is used on the picked ball, and goes back to its slot.
+        Program.Tap(Slot(Panel, 0).gameObject);
+        Assert.True(Shown(Panel + "boosters/shadow"));
+        score = Scores.current;
+        Assert.True(MatchEngine.Pick(1, 7));
+        Assert.Equal((int.Parse(glasses) - 1).ToString(), Text(Panel + "info/targetScore/ingradient1/tf_count"));
+        Assert.Equal(score + 60, Scores.current);
+        Assert.StartsWith("1,", PlayerPrefs.GetString("boosters", ""));
+        Assert.False(Shown(Panel + "boosters/shadow"));
+        Assert.Equal(Find(Panel + "boosters/boostersHolder").transform, BoosterLolipop.instance.item.transform.parent);
+        Assert.False(MatchEngine.Pick(7, 2));
     }
 
     [Fact]
@@ -99,10 +127,10 @@ public class LevelTests : GameTest
         Assert.True(Open("MainGame(Clone)"));
         Assert.False(Open("MainGameVertical(Clone)"));
 
-        Score(1500);
+        Moves(1, 3);
         EngineLoop.Run(81);
         Assert.True(Open("LevelCompleted(Clone)"));
-        Assert.Equal(1500, Main.user.levelsHistory[10]);
+        Assert.Equal(Scores.current, Main.user.levelsHistory[10]);
     }
 
     [Fact]
@@ -116,6 +144,8 @@ public class LevelTests : GameTest
         Assert.True(Cell.GetBall(3, 4).GetComponent<BoxCollider2D>().enabled);
         Assert.False(Cell.GetBall(4, 4).GetComponent<BoxCollider2D>().enabled);
         Assert.Equal(new[] { Cell.GetBall(2, 2), Cell.GetBall(3, 2) }, Globals.field.allowedSwitches);
+        Assert.False(MatchEngine.Swap(3, 3, 3, 4));
+        Assert.False(MatchEngine.Swap(4, 4, 3, 4));
 
         Tap("Tutorial(Clone)/buttonSkip");
         Assert.False(Open("Tutorial(Clone)"));
@@ -126,8 +156,8 @@ public class LevelTests : GameTest
         Assert.True(Cell.GetBall(4, 4).GetComponent<BoxCollider2D>().enabled);
         Assert.Empty(Globals.field.allowedSwitches);
 
-        Score(600);
-        Moves(20);
+        Moves(1, 1);
+        Moves(19);
         Tap("LevelCompleted(Clone)/buttonClose");
         Play(1);
         Assert.False(Open("Tutorial(Clone)"));
@@ -139,10 +169,9 @@ public class LevelTests : GameTest
         Progress(2, 2);
         Play(3);
         Assert.True(new[] { Cell.GetBall(6, 6), Cell.GetBall(6, 5), Cell.GetBall(7, 4) }.All(ball => ball.color == 4));
-        Moves(1);
+        Assert.True(MatchEngine.Swap(5, 4, 6, 4));
         Assert.False(Open("Tutorial(Clone)"));
         Assert.Equal(3, Main.user.tutorial.Count);
-        Score(2200);
         Moves(29);
         Tap("LevelCompleted(Clone)/buttonClose");
 
@@ -158,14 +187,14 @@ public class LevelTests : GameTest
     {
         Progress(2);
         Play(3);
-        Score(2200);
-        Moves(29);
+        Moves(1, 4);
+        Moves(28);
         Assert.False(Open("LevelCompleted(Clone)"));
         Moves(1);
-        Assert.Equal("2200", Text("LevelCompleted(Clone)/tf_score"));
+        Assert.Equal(Scores.current.ToString(), Text("LevelCompleted(Clone)/tf_score"));
         Assert.True(Shown("LevelCompleted(Clone)/star3"));
-        Assert.Equal(2200, Main.user.levelsHistory[2]);
-        Assert.EndsWith(",2200", PlayerPrefs.GetString("levelsHistory", ""));
+        Assert.Equal(Scores.current, Main.user.levelsHistory[2]);
+        Assert.EndsWith("," + Scores.current, PlayerPrefs.GetString("levelsHistory", ""));
         Assert.True(Open("BoosterUnlocked(Clone)"));
         Assert.Equal(("Lollipop", 3), (Text("BoosterUnlocked(Clone)/tf_booster_name"), BoosterLolipop.instance.count));
 
@@ -186,8 +215,8 @@ public class LevelTests : GameTest
     {
         Progress(19);
         Play(2);
-        Score(700);
-        Moves(25);
+        Moves(1, 2);
+        Moves(24);
         Assert.Equal(1000000, Main.user.levelsHistory[1]);
         Assert.Equal(2, Level.GetStarsCount(1800));
         Tap("LevelCompleted(Clone)/buttonClose");
@@ -195,13 +224,52 @@ public class LevelTests : GameTest
         Assert.False(Open("LevelStart(Clone)"));
 
         Play(20);
-        Score(2400);
-        Moves(15);
-        Assert.Equal(1, Level.GetStarsCount(2400));
-        Assert.Equal(2400, Main.user.levelsHistory[19]);
+        Moves(1, 5);
+        Moves(14);
+        Assert.Equal(1, Level.GetStarsCount(Scores.current));
+        Assert.Equal(Scores.current, Main.user.levelsHistory[19]);
         Tap("LevelCompleted(Clone)/buttonNext");
         EngineLoop.Run(3.5f);
         Assert.True(Open("UnlockMoreLevelsAskFriends(Clone)"));
+
+        // Once the episode is open, its last level is an ordinary one.
+        Main.user.coins = 100;
+        Tap("UnlockMoreLevelsAskFriends(Clone)/buttonBuyIdle");
+        Play(20);
+        Moves(1, 5);
+        Moves(14);
+        Tap("LevelCompleted(Clone)/buttonNext");
+        EngineLoop.Run(3.5f);
+        Assert.False(Open("UnlockMoreLevelsAskFriends(Clone)"));
+        Assert.Equal(new[] { 2 }, Main.user.unlockedEpisodes);
+        Assert.Equal(21, Level.current.id);
+    }
+
+    [Fact]
+    public void AGlassLevelWantsItsGlassGoneAndACollectingLevelItsIngredients()
+    {
+        Progress(5);
+        Play(6);
+        Moves(2, 1);
+        Assert.True(Scores.current > Level.current.scoresStars[0]);
+        Assert.False(TaskManager.currentTask.isDone);
+        Assert.Equal("10", Text(Panel + "info/targetScore/ingradient1/tf_count"));
+        Moves(1, 9);
+        Assert.Equal("0", Text(Panel + "info/targetScore/ingradient1/tf_count"));
+        Moves(22);
+        Assert.True(Open("LevelCompleted(Clone)"));
+        Tap("LevelCompleted(Clone)/buttonClose");
+
+        Play(4);
+        Moves(1);
+        Moves(2, 1);
+        Assert.Equal(("0", "3"), (Text(Panel + "info/targetIngradients/ingradient1/tf_count"), Text(Panel + "info/targetIngradients/ingradient2/tf_count")));
+        Moves(2, 1);
+        Assert.False(TaskManager.currentTask.isDone);
+        Moves(1, 1);
+        Assert.Equal("0", Text(Panel + "info/targetIngradients/ingradient2/tf_count"));
+        Moves(9);
+        Assert.True(Open("LevelCompleted(Clone)"));
     }
 
     [Fact]
@@ -239,6 +307,7 @@ public class LevelTests : GameTest
         GameEvents.OnAddMovesAnimationPlay();
         Assert.Equal("playAnimation", field.animator.lastTrigger);
         Tap(Panel + "boosterMain");
+        Tap("BoosterOffer(Clone)/buttonClose");
         Moves(1);
         field.OnAnimationPike();
         field.OnAnimationEnd();

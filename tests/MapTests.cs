@@ -66,11 +66,8 @@ public class MapTests : GameTest
         Tap("LevelStart(Clone)/buttonPlay");
         EngineLoop.Run(0.2f);
         Tap("Tutorial(Clone)/buttonSkip");
-        Scores.current = 600;
-        for (int i = 0; i < 20; i++)
-        {
-            GameEvents.OnUserMoveFinished();
-        }
+        Moves(1, 1);
+        Moves(19);
         Tap("LevelCompleted(Clone)/buttonClose");
         Transform icon = IconMove.Instance.transform;
         Vector3 target = Find(Chip(2) + "/iconHolder").transform.position;
