@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The start of the game: prepares the events and the dialogs' shadow, loads the player, then sets
-/// up the map and checks the daily bonus.
+/// up the map and checks the daily bonus. Quitting sets the two-day and five-day reminders, and
+/// the next start removes them.
 /// </summary>
 public class Main : MonoBehaviour
 {
@@ -25,11 +26,15 @@ public class Main : MonoBehaviour
         Map.Instance.UpdateEpisodes();
         Map.Instance.SetFocus(user.levelsHistory.Count);
         Map.Instance.checkDailyBonus();
+        Notifications.RemoveNotification(Notifications.Type.TWO_DAYS_PASSED);
+        Notifications.RemoveNotification(Notifications.Type.FIVE_DAYS_PASSED);
     }
 
     void OnApplicationQuit()
     {
         LocalStorage.Save();
+        Notifications.SetNotification(Notifications.Type.TWO_DAYS_PASSED);
+        Notifications.SetNotification(Notifications.Type.FIVE_DAYS_PASSED);
     }
 
     public static long GetUnixTime()
