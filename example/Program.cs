@@ -8,6 +8,7 @@
 //   menu PATH ITEM   runs a [ContextMenu] item on the object at PATH, as the editor does
 //   quit
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -87,20 +88,33 @@ public static class Program
     }
 
     /// <summary>
-    /// The object at PATH: the root's name, then its children's names, separated by '/'.
+    /// The object at PATH: the root's name, then its children's names, separated by '/'. A step
+    /// "name#N" takes the Nth of that name (from 1, in the order show prints them), else the first.
     /// </summary>
     public static GameObject Find(string path)
     {
-        string[] names = path.Split('/', 2);
-        foreach (GameObject root in EngineLoop.roots.Where(r => r.name == names[0]))
+        string[] steps = path.Split('/');
+        foreach (Transform root in Named(EngineLoop.roots.Select(r => r.transform), steps[0], int.MaxValue))
         {
-            Transform found = names.Length == 1 ? root.transform : root.transform.FindChild(names[1]);
+            Transform found = root;
+            foreach (string step in steps.Skip(1))
+            {
+                found = found == null ? null : Named(found.Cast<Transform>(), step, 1).FirstOrDefault();
+            }
             if (found != null)
             {
                 return found.gameObject;
             }
         }
         throw new ArgumentException("No object at " + path);
+    }
+
+    // Those of the step's name among the given: the Nth for "name#N", else the first count.
+    static IEnumerable<Transform> Named(IEnumerable<Transform> among, string step, int count)
+    {
+        string[] parts = step.Split('#');
+        IEnumerable<Transform> named = among.Where(t => t.name == parts[0]);
+        return parts.Length > 1 ? named.Skip(int.Parse(parts[1]) - 1).Take(1) : named.Take(count);
     }
 
     public static void Tap(GameObject target)
