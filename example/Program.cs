@@ -6,6 +6,7 @@
 //   show             prints the active objects with their texts, toggles and buttons
 //   screen W H       sets the screen size
 //   menu PATH ITEM   runs a [ContextMenu] item on the object at PATH, as the editor does
+//   scroll PATH VALUE sets the vertical position (0 bottom, 1 top) of the ScrollRect at PATH, as a drag does
 //   quit
 using System;
 using System.Collections.Generic;
@@ -74,6 +75,11 @@ public static class Program
             case "menu":
                 string[] menu = args.Split(' ', 2);
                 Menu(menu[0], menu[1]);
+                break;
+            case "scroll":
+                string[] scroll = args.Split(' ');
+                ScrollRect scrollRect = Find(scroll[0]).GetComponent<ScrollRect>();
+                scrollRect.normalizedPosition = new Vector2(scrollRect.normalizedPosition.x, float.Parse(scroll[1], CultureInfo.InvariantCulture));
                 break;
             case "quit":
                 EngineLoop.Quit();
