@@ -8,8 +8,10 @@
 //   menu PATH ITEM   runs a [ContextMenu] item on the object at PATH, as the editor does
 //   swap X1 Y1 X2 Y2 swaps the balls of two neighbouring cells (the match engine stand-in)
 //   pick X Y         taps the ball of a cell, which uses an activated booster
+//   scroll PATH VALUE sets the vertical position (0 bottom, 1 top) of the ScrollRect at PATH, as a drag does
 //   quit
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -91,6 +93,11 @@ public static class Program
                     Console.WriteLine("Can't pick");
                 }
                 break;
+            case "scroll":
+                string[] scroll = args.Split(' ');
+                ScrollRect scrollRect = Find(scroll[0]).GetComponent<ScrollRect>();
+                scrollRect.normalizedPosition = new Vector2(scrollRect.normalizedPosition.x, float.Parse(scroll[1], CultureInfo.InvariantCulture));
+                break;
             case "quit":
                 EngineLoop.Quit();
                 return false;
@@ -104,20 +111,33 @@ public static class Program
     }
 
     /// <summary>
-    /// The object at PATH: the root's name, then its children's names, separated by '/'.
+    /// The object at PATH: the root's name, then its children's names, separated by '/'. A step
+    /// "name#N" takes the Nth of that name (from 1, in the order show prints them), else the first.
     /// </summary>
     public static GameObject Find(string path)
     {
-        string[] names = path.Split('/', 2);
-        foreach (GameObject root in EngineLoop.roots.Where(r => r.name == names[0]))
+        string[] steps = path.Split('/');
+        foreach (Transform root in Named(EngineLoop.roots.Select(r => r.transform), steps[0], int.MaxValue))
         {
-            Transform found = names.Length == 1 ? root.transform : root.transform.FindChild(names[1]);
+            Transform found = root;
+            foreach (string step in steps.Skip(1))
+            {
+                found = found == null ? null : Named(found.Cast<Transform>(), step, 1).FirstOrDefault();
+            }
             if (found != null)
             {
                 return found.gameObject;
             }
         }
         throw new ArgumentException("No object at " + path);
+    }
+
+    // Those of the step's name among the given: the Nth for "name#N", else the first count.
+    static IEnumerable<Transform> Named(IEnumerable<Transform> among, string step, int count)
+    {
+        string[] parts = step.Split('#');
+        IEnumerable<Transform> named = among.Where(t => t.name == parts[0]);
+        return parts.Length > 1 ? named.Skip(int.Parse(parts[1]) - 1).Take(1) : named.Take(count);
     }
 
     public static void Tap(GameObject target)
