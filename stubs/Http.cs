@@ -1,23 +1,40 @@
 // Stand-in for the game's server and the connection to it: answers ServerAPI's requests in-process,
-// one frame later, from in-memory accounts. While offline is set, every request raises OnFail instead.
+// one frame later, from the accounts kept in server.json in the current folder (as PlayerPrefs is),
+// so the runs in one folder share one server. While offline is set, every request raises OnFail instead.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using UnityEngine;
 
 public static class Http
 {
     public static event Action OnFail;
     public static bool offline;
-    public static Dictionary<string, Account> accounts = new Dictionary<string, Account>();
     static Connection connection;
-    static int lastMessageId;
+    static JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
 
     public class Account
     {
         public int coins;
         public List<int> items = new List<int>();
         public List<MessageEntity> inbox = new List<MessageEntity>();
+    }
+
+    public class Server
+    {
+        public int lastMessageId;
+        public Dictionary<string, Account> accounts = new Dictionary<string, Account>();
+
+        public Account Get(string id)
+        {
+            if (!accounts.ContainsKey(id))
+            {
+                accounts[id] = new Account();
+            }
+            return accounts[id];
+        }
     }
 
     class Connection : MonoBehaviour
@@ -49,7 +66,9 @@ public static class Http
                 }
                 return;
             }
-            JSONObject answer = new JSONObject(Answer(method, args));
+            Server server = Load();
+            JSONObject answer = new JSONObject(Answer(server, method, args));
+            File.WriteAllText("server.json", JsonSerializer.Serialize(server, options));
             if (callback != null)
             {
                 callback(answer);
@@ -61,22 +80,16 @@ public static class Http
     {
         offline = false;
         OnFail = null;
-        accounts.Clear();
-        lastMessageId = 0;
     }
 
-    public static Account GetAccount(string id)
+    public static Server Load()
     {
-        if (!accounts.ContainsKey(id))
-        {
-            accounts[id] = new Account();
-        }
-        return accounts[id];
+        return File.Exists("server.json") ? JsonSerializer.Deserialize<Server>(File.ReadAllText("server.json"), options) : new Server();
     }
 
-    static string Answer(string method, Dictionary<string, object> args)
+    static string Answer(Server server, string method, Dictionary<string, object> args)
     {
-        Account account = GetAccount((string)args["session"]);
+        Account account = server.Get((string)args["session"]);
         switch (method)
         {
             case "syncCoin":
@@ -101,7 +114,7 @@ public static class Http
             case "sendNotified":
                 foreach (string id in ((string)args["ids"]).Split(','))
                 {
-                    GetAccount(id).inbox.Add(new MessageEntity { id = ++lastMessageId, type = (int)args["type"], item = (int)args["item"], sid = (string)args["session"] });
+                    server.Get(id).inbox.Add(new MessageEntity { id = ++server.lastMessageId, type = (int)args["type"], item = (int)args["item"], sid = (string)args["session"] });
                 }
                 account.inbox.RemoveAll(m => m.id == (int)args["id"]);
                 return "{\"success\":true}";

@@ -20,15 +20,28 @@ public class FriendsTests : GameTest
     }
 
     /// <summary>
-    /// Each message is sent by a friend to the player through the server, as the friend's game would.
+    /// Signs in as the person of friends.json with the id, as a run with FB_USER_ID set does.
     /// </summary>
-    static void Receive(params (string from, int type, int item)[] messages)
+    static void As(string id)
     {
-        foreach (var message in messages)
-        {
-            ServerAPI.SendNotified(message.from, "100001", message.type, message.item);
-        }
-        EngineLoop.Frame();
+        Environment.SetEnvironmentVariable("FB_USER_ID", id);
+        LogIn();
+    }
+
+    static void AskAll(string id, int item)
+    {
+        As(id);
+        AskForHelp.Instance.InitInfo(item);
+        Tap(Ask + "buttonSend");
+        Tap(Ask + "buttonClose");
+    }
+
+    static void AcceptAll(string id)
+    {
+        As(id);
+        Tap("Canvas/StatusBar/buttonMessages");
+        Tap("Messages(Clone)/buttonAcceptAll");
+        Tap("Messages(Clone)/buttonClose");
     }
 
     [Fact]
@@ -50,11 +63,11 @@ public class FriendsTests : GameTest
     public void ACancelledLoginGivesTheButtonsBackAndConnectWorksAgain()
     {
         Tap("Canvas/StatusBar/buttonLives");
-        FB.cancelLogin = true;
+        Environment.SetEnvironmentVariable("FB_USER_ID", "nobody");
         Tap(NotConnect + "buttonConnect");
         Assert.False(Main.user.isLoggedOn);
         Assert.True(Interactable(NotConnect + "buttonConnect") && Interactable(NotConnect + "buttonClose"));
-        FB.cancelLogin = false;
+        Environment.SetEnvironmentVariable("FB_USER_ID", "100001");
         Tap(NotConnect + "buttonConnect");
         Assert.True(Open(Ask) && !Open(NotConnect));
     }
@@ -86,63 +99,60 @@ public class FriendsTests : GameTest
         Console.SetOut(console);
         Assert.Equal("100002,100003,100004,100006,fb_friend_7", FB.requests.Last()[1]);
         Assert.Contains("Ask_life {level: 1, count: 5}", log.ToString());
-        var asked = Http.GetAccount("100006").inbox.Single();
+        var asked = Http.Load().Get("100006").inbox.Single();
         Assert.Equal((2, Booster.ITEM_GIFT_LIFE, "100001"), (asked.type, asked.item, asked.sid));
-        Assert.Empty(Http.GetAccount("100005").inbox);
+        Assert.Empty(Http.Load().Get("100005").inbox);
         // The hidden friends stay ticked, but none shown is: nobody left to send to.
         Assert.DoesNotContain(friends, f => f.gameObject.activeSelf && f.toggleTickIdle.isOn);
         Assert.False(Interactable(Ask + "buttonSend"));
     }
 
     [Fact]
-    public void AcceptAllAnswersRequestsTakesGiftsAndLeavesOtherMessages()
+    public void AcceptAllAnswersRequestsAndTakesGiftsBetweenPlayers()
     {
-        Receive(("100002", 2, Booster.ITEM_GIFT_LIFE), ("100003", 5, Booster.ITEM_GIFT_LIFE), ("100004", 3, Booster.ITEM_GIFT_LIFE));
-        LogIn();
-        Assert.Equal("3", Text("Canvas/StatusBar/textFieldMessages"));
+        AskAll("100001", Booster.ITEM_GIFT_LIFE);
+        AskAll("100002", Booster.ITEM_GIFT_LIFE);
+        AcceptAll("100003");
+        As("100001");
+        Assert.Equal("2", Text("Canvas/StatusBar/textFieldMessages"));
         Tap("Canvas/StatusBar/buttonMessages");
         MessageItem[] items = Items<MessageItem>("Messages(Clone)/scrollRect/messagesContainer");
-        Assert.Equal(new[] { "100002", "100003", "100004" }, items.Select(m => m.icon.sprite.name));
+        Assert.Equal(new[] { "100002", "100003" }, items.Select(m => m.icon.sprite.name));
         Assert.Equal("asks you for a life", items[0].tf_message.text);
 
         Tap("Messages(Clone)/buttonAcceptAll");
-        Assert.Equal(6, Main.user.lives);
-        Assert.Equal("1", Text("Canvas/StatusBar/textFieldMessages"));
-        MessageItem left = Messages.Instance.messages.Single();
-        Assert.Equal((5, new Vector2(5, -6)), (left.type, left.rect.anchoredPosition));
-        Assert.Equal(105, Find("Messages(Clone)/scrollRect/messagesContainer").GetComponent<RectTransform>().sizeDelta.y);
-        var gift = Http.GetAccount("100002").inbox.Single();
-        Assert.Equal((3, Booster.ITEM_GIFT_LIFE, "100001"), (gift.type, gift.item, gift.sid));
-        Assert.Equal(5, Http.GetAccount("100001").inbox.Single().type);
+        Assert.Equal((6, "0"), (Main.user.lives, Text("Canvas/StatusBar/textFieldMessages")));
+        Assert.Equal(25, Find("Messages(Clone)/scrollRect/messagesContainer").GetComponent<RectTransform>().sizeDelta.y);
+        Tap("Messages(Clone)/buttonClose");
+        AcceptAll("100002");
+        Assert.Equal(8, Main.user.lives);
+        var gift = Http.Load().Get("100001").inbox.Single();
+        Assert.Equal((3, Booster.ITEM_GIFT_LIFE, "100002"), (gift.type, gift.item, gift.sid));
     }
 
     [Fact]
     public void KeysFromThreeDistinctFriendsUnlockTheEpisodeOnlyAtItsEnd()
     {
         CheatsAndHelpers.SetLevelProgress(19);
-        Receive(("100002", 3, Booster.ITEM_OPEN_EPISODE));
-        LogIn();
-        Tap("Canvas/StatusBar/buttonMessages");
-        Tap("Messages(Clone)/buttonAcceptAll");
+        AskAll("100001", Booster.ITEM_OPEN_EPISODE);
+        AcceptAll("100002");
+        AcceptAll("100001");
         Assert.Empty(Map.Instance.episodes[0].sids);
 
         CheatsAndHelpers.SetLevelProgress(20);
-        Receive(("100002", 3, Booster.ITEM_OPEN_EPISODE), ("100002", 3, Booster.ITEM_OPEN_EPISODE), ("100003", 3, Booster.ITEM_OPEN_EPISODE));
-        ServerAPI.SyncCoin(ServerData.StartGame);
-        EngineLoop.Frame();
-        Messages.Instance.InitInfo();
-        Tap("Messages(Clone)/buttonAcceptAll");
+        AskAll("100001", Booster.ITEM_OPEN_EPISODE);
+        AskAll("100001", Booster.ITEM_OPEN_EPISODE);
+        AcceptAll("100002");
+        AcceptAll("100003");
+        AcceptAll("100001");
         Assert.Equal(new[] { "100002", "100003" }, Map.Instance.episodes[0].sids);
         Assert.False(Interactable(Chip(21)));
 
-        Receive(("100004", 3, Booster.ITEM_OPEN_EPISODE));
-        ServerAPI.SyncCoin(ServerData.StartGame);
-        EngineLoop.Frame();
-        Messages.Instance.InitInfo();
-        Tap("Messages(Clone)/buttonAcceptAll");
+        AcceptAll("100004");
+        AcceptAll("100001");
         Assert.Equal(new[] { 2 }, Main.user.unlockedEpisodes);
         Assert.True(Interactable(Chip(21)));
-        Assert.Empty(Http.GetAccount("100001").inbox);
+        Assert.Empty(Http.Load().Get("100001").inbox);
     }
 
     [Fact]

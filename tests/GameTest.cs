@@ -24,6 +24,7 @@ public abstract class GameTest : IDisposable
         Directory.SetCurrentDirectory(folder);
         typeof(FacebookInterface).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         FB.Reset();
+        Environment.SetEnvironmentVariable("FB_USER_ID", null);
         Http.Reset();
         ServerData.test = string.Empty;
         ServerData.messageEntities.Clear();

@@ -10,7 +10,7 @@ public class ShopTests : GameTest
 
     static int Server
     {
-        get { return Http.GetAccount(FB.UserId).coins; }
+        get { return Http.Load().Get(FB.UserId).coins; }
     }
 
     /// <summary>

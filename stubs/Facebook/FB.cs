@@ -1,6 +1,10 @@
-// Stand-in for the Facebook SDK: a sign-in service that logs in one test user and serves friends from friends.json.
+// Stand-in for the Facebook SDK: a sign-in service. Login signs in the person of friends.json whose id
+// the environment variable FB_USER_ID holds (unset or empty: the file's user); their friends are the
+// other people of the file. An id naming nobody there cancels the sign-in, as closing its page would.
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json;
 
 public delegate void FacebookDelegate(FBResult result);
@@ -13,49 +17,49 @@ public class FBResult
 
 public static class FB
 {
-    public static bool cancelLogin;
     public static List<string[]> requests = new List<string[]>();
 
-    private static bool loggedIn;
+    private static string userId;
     private static int requestCount;
     private static JsonElement? data;
 
     public static bool IsLoggedIn
     {
-        get { return loggedIn; }
+        get { return userId != null; }
     }
 
     public static string UserId
     {
-        get { return loggedIn ? Data.GetProperty("user").GetProperty("id").GetString() : ""; }
+        get { return userId ?? ""; }
     }
 
     public static void Login(string scope, FacebookDelegate callback)
     {
-        if (cancelLogin)
+        string id = Environment.GetEnvironmentVariable("FB_USER_ID");
+        id = string.IsNullOrEmpty(id) ? Id(Data.GetProperty("user")) : id;
+        userId = People.Any(person => Id(person) == id) ? id : null;
+        if (userId == null)
         {
-            loggedIn = false;
             Answer(callback, null, "cancelled");
             return;
         }
-        loggedIn = true;
         Answer(callback, JsonSerializer.Serialize(new Dictionary<string, string> { { "id", UserId } }), null);
     }
 
     public static void Logout()
     {
-        loggedIn = false;
+        userId = null;
     }
 
     public static void API(string query, FacebookDelegate callback)
     {
-        if (!loggedIn)
+        if (userId == null)
         {
             Answer(callback, null, "not logged in");
         }
         else if (query.Split('?')[0] == "/me/friends")
         {
-            Dictionary<string, JsonElement> body = new Dictionary<string, JsonElement> { { "data", Data.GetProperty("friends") } };
+            Dictionary<string, object> body = new Dictionary<string, object> { { "data", People.Where(person => Id(person) != userId) } };
             Answer(callback, JsonSerializer.Serialize(body), null);
         }
         else
@@ -77,8 +81,7 @@ public static class FB
 
     public static void Reset()
     {
-        loggedIn = false;
-        cancelLogin = false;
+        userId = null;
         requests.Clear();
         requestCount = 0;
     }
@@ -97,6 +100,16 @@ public static class FB
             }
             return data.Value;
         }
+    }
+
+    private static IEnumerable<JsonElement> People
+    {
+        get { return new[] { Data.GetProperty("user") }.Concat(Data.GetProperty("friends").EnumerateArray()); }
+    }
+
+    private static string Id(JsonElement person)
+    {
+        return person.GetProperty("id").GetString();
     }
 
     private static void Answer(FacebookDelegate callback, string text, string error)
