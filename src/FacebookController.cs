@@ -19,10 +19,17 @@ public static class FacebookController
             }
             return;
         }
+        bool first = Main.user.lastLoginId == string.Empty;
         Main.user.isLoggedOn = true;
         Main.user.lastLoginId = FB.UserId;
         ServerData.test = FB.UserId;
         FacebookInterface.Instance.LoadFriends();
+        if (first)
+        {
+            // The player's first sign-in carries the coins of the device to the server's account.
+            ServerAPI.SaveBalance(null, Main.user.coins);
+            GameEvents.OnFirstConnect();
+        }
         // The balance and the messages come with the next answer of the server.
         ServerAPI.SyncCoin(ServerData.StartGame);
         if (onConnectSuccess != null)

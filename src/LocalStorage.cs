@@ -16,6 +16,7 @@ public static class LocalStorage
         PlayerPrefs.SetString("unlockedEpisodes", string.Join(",", user.unlockedEpisodes));
         PlayerPrefs.SetString("tutorial", string.Join(",", user.tutorial));
         PlayerPrefs.SetString("lastBonusAddedTime", user.lastBonusAddedTime.ToString());
+        PlayerPrefs.SetString("lastLoginId", user.lastLoginId);
         PlayerPrefs.SetString("boosters", string.Join(",", Booster.list.Select(booster => booster.count)));
     }
 
@@ -28,6 +29,9 @@ public static class LocalStorage
         user.unlockedEpisodes = ReadList("unlockedEpisodes");
         user.tutorial = ReadList("tutorial");
         user.lastBonusAddedTime = long.Parse(PlayerPrefs.GetString("lastBonusAddedTime", "0"));
+        // A player who has signed in keeps buying on the server's account of the last sign-in.
+        user.lastLoginId = PlayerPrefs.GetString("lastLoginId", "");
+        ServerData.test = user.lastLoginId;
         List<int> counts = ReadList("boosters");
         for (int i = 0; i < Booster.list.Length; i++)
         {

@@ -45,8 +45,11 @@ public class FriendsTests : GameTest
     }
 
     [Fact]
-    public void AskingForLivesLoggedOutConnectsThenOpensAskForHelp()
+    public void TheFirstConnectKeepsTheCoinsOnTheServerThenOpensAskForHelp()
     {
+        int firstConnects = 0;
+        GameEvents.OnFirstConnect += () => firstConnects++;
+        Main.user.coins = 500;
         Tap("Canvas/StatusBar/buttonLives");
         Assert.True(Open(NotConnect));
         Assert.Equal("Connect", Text(NotConnect + "buttonConnect/tf_buttonConnect"));
@@ -57,6 +60,12 @@ public class FriendsTests : GameTest
         Assert.False(Open(NotConnect));
         Assert.Equal("Ask friends for lives", Text(Ask + "tf_title"));
         Assert.Equal(7, Friends().Length);
+        EngineLoop.Frame();
+        Assert.Equal((500, 500, 1), (Main.user.coins, Http.Load().Get("100001").coins, firstConnects));
+
+        Main.user.coins = 20;
+        LogIn();
+        Assert.Equal((500, 1), (Main.user.coins, firstConnects));
     }
 
     [Fact]

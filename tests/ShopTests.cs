@@ -174,11 +174,11 @@ public class ShopTests : GameTest
         BoosterOffer.Instance.BuyBoosterById(Booster.ITEM_OPEN_EPISODE, () => done++, () => failed++);
         Assert.Equal(1, done);
         EngineLoop.Frame();
-        Assert.Equal((2, 1740), (done, Server));
+        Assert.Equal((2, 1750), (done, Server));
         Http.offline = true;
         BoosterOffer.Instance.BuyBoosterById(Booster.ITEM_OPEN_EPISODE, () => done++, () => failed++);
         EngineLoop.Frame();
-        Assert.Equal((2, 1, 1740), (done, failed, Server));
+        Assert.Equal((2, 1, 1750), (done, failed, Server));
     }
 
     [Fact]
