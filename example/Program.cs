@@ -6,6 +6,7 @@
 //   show             prints the active objects with their texts, toggles and buttons
 //   screen W H       sets the screen size
 //   menu PATH ITEM   runs a [ContextMenu] item on the object at PATH, as the editor does
+//   network off|on   the device loses or finds its connection to the game's server
 //   quit
 using System;
 using System.Globalization;
@@ -73,6 +74,9 @@ public static class Program
             case "menu":
                 string[] menu = args.Split(' ', 2);
                 Menu(menu[0], menu[1]);
+                break;
+            case "network":
+                Http.offline = args == "off";
                 break;
             case "quit":
                 EngineLoop.Quit();

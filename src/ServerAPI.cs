@@ -2,34 +2,35 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// The requests to the game's server. Each answer comes back through the callback.
+/// The requests to the game's server. Each answer comes back through the callback; a request that
+/// fails shows the network error, whose Retry sends it again.
 /// </summary>
 public static class ServerAPI
 {
     public static void SyncCoin(Action<JSONObject> callback)
     {
-        Http.Request("syncCoin", Session(ServerData.test), callback);
+        Send("syncCoin", Session(ServerData.test), callback);
     }
 
     public static void BuyItems(Action<JSONObject> callback, int id)
     {
         var args = Session(ServerData.test);
         args["id"] = id;
-        Http.Request("buyItems", args, callback);
+        Send("buyItems", args, callback);
     }
 
     public static void SaveBalance(Action<JSONObject> callback, int coins)
     {
         var args = Session(ServerData.test);
         args["coins"] = coins;
-        Http.Request("saveBalance", args, callback);
+        Send("saveBalance", args, callback);
     }
 
     public static void AcceptGift(string session, int id)
     {
         var args = Session(session);
         args["id"] = id;
-        Http.Request("acceptGift", args, null);
+        Send("acceptGift", args, null);
     }
 
     /// <summary>
@@ -45,7 +46,21 @@ public static class ServerAPI
         args["notificationPacket"] = notificationPacket;
         args["id"] = id;
         args["data"] = data;
-        Http.Request("sendNotified", args, null);
+        Send("sendNotified", args, null);
+    }
+
+    static void Send(string method, Dictionary<string, object> args, Action<JSONObject> callback)
+    {
+        Http.Request(method, args, callback, delegate
+        {
+            Alert alert = Alert.Instance;
+            alert.ShowMessage(Localization.t("hint_network_error"), "", delegate
+            {
+                // Hiding destroys the alert and its listeners: a later Retry sends only its own request.
+                DialogManager.HideDialog(alert);
+                Send(method, args, callback);
+            });
+        });
     }
 
     static Dictionary<string, object> Session(string session)

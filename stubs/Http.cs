@@ -1,6 +1,7 @@
 // Stand-in for the game's server and the connection to it: answers ServerAPI's requests in-process,
 // one frame later, from the accounts kept in server.json in the current folder (as PlayerPrefs is),
-// so the runs in one folder share one server. While offline is set, every request raises OnFail instead.
+// so the runs in one folder share one server. While offline is set, every request fails instead: it
+// raises OnFail, then runs the request's own fail action.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -50,7 +51,7 @@ public static class Http
         }
     }
 
-    public static void Request(string method, Dictionary<string, object> args, Action<JSONObject> callback)
+    public static void Request(string method, Dictionary<string, object> args, Action<JSONObject> callback, Action fail)
     {
         if (connection == null)
         {
@@ -63,6 +64,10 @@ public static class Http
                 if (OnFail != null)
                 {
                     OnFail();
+                }
+                if (fail != null)
+                {
+                    fail();
                 }
                 return;
             }

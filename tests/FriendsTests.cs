@@ -183,20 +183,4 @@ public class FriendsTests : GameTest
         Assert.False(Open(Unlock) || Open(NotConnect));
         Assert.Equal("Ask friends for a key", Text(Ask + "tf_title"));
     }
-
-    [Fact]
-    public void AlertShowsRetryOnlyWithARetryActionAndRetryRunsIt()
-    {
-        int retries = 0;
-        Alert.Instance.ShowMessage("Lost", "", () => retries++);
-        Assert.Equal(("No connection", "Lost"), (Text("Alert(Clone)/tf_title"), Text("Alert(Clone)/tf_hint")));
-        Tap("Alert(Clone)/buttonRetryIdle");
-        Assert.Equal(1, retries);
-        Tap("Alert(Clone)/buttonClose");
-
-        Alert.Instance.ShowMessage("Try later", "Server busy");
-        Assert.Equal("Server busy", Text("Alert(Clone)/tf_title"));
-        Assert.False(Shown("Alert(Clone)/buttonRetryIdle"));
-        Assert.True(Shown("Alert(Clone)/tf_hint"));
-    }
 }

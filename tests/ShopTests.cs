@@ -46,13 +46,19 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void OnlineTheBankSavesTheBalanceOnTheServer()
+    public void OnlineTheBankSavesTheBalanceOnTheServerAndRetriesItOnceAfterTheNetworkError()
     {
         LogIn();
         Tap("Canvas/StatusBar/buttonCoins");
+        Http.offline = true;
         Program.Tap(Bank.Instance.bankItems[4].buttonBuy.gameObject);
-        Assert.Equal(0, Main.user.coins);
         EngineLoop.Frame();
+        Assert.Equal(("No connection", 0), (Text("Alert(Clone)/tf_title"), Main.user.coins));
+        Tap("Alert(Clone)/buttonRetryIdle");
+        Assert.True(Open("Alert(Clone)"));
+        Http.offline = false;
+        Tap("Alert(Clone)/buttonRetryIdle");
+        Assert.False(Open("Alert(Clone)"));
         Assert.Equal((50, 50), (Server, Main.user.coins));
         Assert.True(Shown("Bank(Clone)/coinsBought/coin1"));
     }
