@@ -9,6 +9,7 @@
 //   swap X1 Y1 X2 Y2 swaps the balls of two neighbouring cells (the match engine stand-in)
 //   pick X Y         taps the ball of a cell, which uses an activated booster
 //   scroll PATH VALUE sets the vertical position (0 bottom, 1 top) of the ScrollRect at PATH, as a drag does
+//   network off|on   the device loses or finds its connection to the game's server
 //   quit
 using System;
 using System.Collections.Generic;
@@ -97,6 +98,9 @@ public static class Program
                 string[] scroll = args.Split(' ');
                 ScrollRect scrollRect = Find(scroll[0]).GetComponent<ScrollRect>();
                 scrollRect.normalizedPosition = new Vector2(scrollRect.normalizedPosition.x, float.Parse(scroll[1], CultureInfo.InvariantCulture));
+                break;
+            case "network":
+                Http.offline = args == "off";
                 break;
             case "quit":
                 EngineLoop.Quit();

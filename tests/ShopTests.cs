@@ -10,7 +10,7 @@ public class ShopTests : GameTest
 
     static int Server
     {
-        get { return Http.GetAccount(FB.UserId).coins; }
+        get { return Http.Load().Get(FB.UserId).coins; }
     }
 
     /// <summary>
@@ -46,13 +46,19 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void OnlineTheBankSavesTheBalanceOnTheServer()
+    public void OnlineTheBankSavesTheBalanceOnTheServerAndRetriesItOnceAfterTheNetworkError()
     {
         LogIn();
         Tap("Canvas/StatusBar/buttonCoins");
+        Http.offline = true;
         Program.Tap(Bank.Instance.bankItems[4].buttonBuy.gameObject);
-        Assert.Equal(0, Main.user.coins);
         EngineLoop.Frame();
+        Assert.Equal(("No connection", 0), (Text("Alert(Clone)/tf_title"), Main.user.coins));
+        Tap("Alert(Clone)/buttonRetryIdle");
+        Assert.True(Open("Alert(Clone)"));
+        Http.offline = false;
+        Tap("Alert(Clone)/buttonRetryIdle");
+        Assert.False(Open("Alert(Clone)"));
         Assert.Equal((50, 50), (Server, Main.user.coins));
         Assert.True(Shown("Bank(Clone)/coinsBought/coin1"));
     }
@@ -174,11 +180,11 @@ public class ShopTests : GameTest
         BoosterOffer.Instance.BuyBoosterById(Booster.ITEM_OPEN_EPISODE, () => done++, () => failed++);
         Assert.Equal(1, done);
         EngineLoop.Frame();
-        Assert.Equal((2, 1740), (done, Server));
+        Assert.Equal((2, 1750), (done, Server));
         Http.offline = true;
         BoosterOffer.Instance.BuyBoosterById(Booster.ITEM_OPEN_EPISODE, () => done++, () => failed++);
         EngineLoop.Frame();
-        Assert.Equal((2, 1, 1740), (done, failed, Server));
+        Assert.Equal((2, 1, 1750), (done, failed, Server));
     }
 
     [Fact]
