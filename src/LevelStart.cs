@@ -91,6 +91,11 @@ public class LevelStart : Dialog
         TaskManager.CreateTask(Level.current);
         Globals.endGameInitialized = false;
         Globals.gameEndingStarted = false;
+        // A tutorial level's key seeds its field, so the allowed swap makes the line its step shows.
+        if (Tutorial.GetKey(levelId) != -1)
+        {
+            Globals.rand = new MTRandom(Tutorial.GetKey(levelId));
+        }
         Globals.field.CreateField(Level.current);
         GameEvents.OnGameInitialized();
         Tutorial.Instance.InitInfo();

@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The levels, read from GameConfig's levels file: each level's task, moves, time, star scores and
-/// map. A map is nine rows of nine cell codes.
+/// The levels, read from GameConfig's levels file: each level's task, moves, time, star scores,
+/// colour count (balls, where not 5) and map. A map is nine rows of nine cell codes.
 /// </summary>
 public static class LevelsData
 {
@@ -29,6 +29,10 @@ public static class LevelsData
         info.timeCount = (int)data["time"].n;
         info.scoresStars = data["stars"].list.ConvertAll(stars => (long)stars.n).ToArray();
         info.firstTime = id > Main.user.levelsHistory.Count;
+        if (data.HasField("balls"))
+        {
+            info.ballsCount = (int)data["balls"].n;
+        }
         if (data.HasField("ingradients"))
         {
             info.ingradients = data["ingradients"].list.ConvertAll(count => (int)count.n).ToArray();

@@ -41,6 +41,6 @@ public class MTRandom
     /// </summary>
     public int Next(int max)
     {
-        return (int)(NextUInt() % (uint)max);
+        return (int)(((ulong)NextUInt() * (uint)max) >> 32);
     }
 }

@@ -164,22 +164,47 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void TheTutorialsOfLevelsThreeAndFivePrepareTheirBallsAndAMoveEndsThem()
+    public void EachTutorialLevelsKeyLaysOutTheLineItsStepShowsAndLevelFivePreparesItsBalls()
     {
-        Progress(2, 2);
-        Play(3);
-        Assert.True(new[] { Cell.GetBall(6, 6), Cell.GetBall(6, 5), Cell.GetBall(7, 4) }.All(ball => ball.color == 4));
-        Assert.True(MatchEngine.Swap(5, 4, 6, 4));
-        Assert.False(Open("Tutorial(Clone)"));
-        Assert.Equal(3, Main.user.tutorial.Count);
-        Moves(29);
+        int[] firstField = null;
+        for (int id = 1; id <= 4; id++)
+        {
+            Play(id);
+            firstField = firstField ?? Colours();
+            // The highlighted cells other than the allowed pair hold one colour, and one ball of
+            // the pair brings that colour in.
+            Vector2[] pair = Tutorial.Instance.steps[id - 1][0].allowedSwitch.ToArray();
+            int[] line = Enumerable.Range(0, 81).Select(i => new Vector2(i / 9, i % 9))
+                .Where(place => !Cell.GetCell(place).graphic.shadow.activeSelf && !pair.Contains(place))
+                .Select(place => Cell.GetBall(place).color).ToArray();
+            Assert.Single(line.Distinct());
+            Assert.Single(pair.Where(place => Cell.GetBall(place).color == line[0]));
+            Assert.True(MatchEngine.Swap((int)pair[0].x, (int)pair[0].y, (int)pair[1].x, (int)pair[1].y));
+            Assert.True(Scores.current >= 60 * (line.Length + 1));
+            Assert.Equal(id, Main.user.tutorial.Count);
+            Moves(Level.moves, 1);
+            Tap("LevelCompleted(Clone)/buttonClose");
+            EngineLoop.Run(3.5f);
+            if (id == 3)
+            {
+                Tap("BoosterUnlocked(Clone)/buttonContinue");
+            }
+        }
+        Play(1);
+        Assert.Equal(firstField, Colours());
+        Moves(Level.moves, 1);
         Tap("LevelCompleted(Clone)/buttonClose");
+        EngineLoop.Run(3.5f);
 
-        Progress(4, 1);
         Play(5);
         Assert.Equal(Ball.Type.STRIPPED, Cell.GetBall(6, 3).type);
         Assert.Equal(Ball.Type.WRAPPED, Cell.GetBall(6, 2).type);
         Assert.True(Open("Tutorial(Clone)"));
+    }
+
+    static int[] Colours()
+    {
+        return Cell.cells.Cast<Cell>().Select(cell => cell.ball.color).ToArray();
     }
 
     [Fact]
