@@ -1,9 +1,11 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Keeps Main.user and the booster counts in PlayerPrefs, one key per value.
+/// Keeps Main.user, the booster counts and the friends' keys of each episode in PlayerPrefs, one
+/// key per value.
 /// </summary>
 public static class LocalStorage
 {
@@ -18,6 +20,10 @@ public static class LocalStorage
         PlayerPrefs.SetString("lastBonusAddedTime", user.lastBonusAddedTime.ToString());
         PlayerPrefs.SetString("lastLoginId", user.lastLoginId);
         PlayerPrefs.SetString("boosters", string.Join(",", Booster.list.Select(booster => booster.count)));
+        foreach (EpisodeUnlockItem episode in Map.Instance.episodes)
+        {
+            PlayerPrefs.SetString("episodeKeys" + episode.id, string.Join(",", episode.sids));
+        }
     }
 
     public static void Load()
@@ -38,6 +44,17 @@ public static class LocalStorage
             Booster.list[i].count = i < counts.Count ? counts[i] : 0;
         }
         Main.user = user;
+    }
+
+    /// <summary>
+    /// The friends' keys of each episode, once the map has its episodes.
+    /// </summary>
+    public static void LoadKeys()
+    {
+        foreach (EpisodeUnlockItem episode in Map.Instance.episodes)
+        {
+            episode.sids = PlayerPrefs.GetString("episodeKeys" + episode.id, "").Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
+        }
     }
 
     static List<int> ReadList(string key)

@@ -23,6 +23,7 @@ public class Main : MonoBehaviour
     {
         InitializeAnimators.Initialize();
         Map.Instance.SetVisible(true);
+        LocalStorage.LoadKeys();
         Map.Instance.UpdateEpisodes();
         Map.Instance.SetFocus(user.levelsHistory.Count);
         Map.Instance.checkDailyBonus();

@@ -139,8 +139,18 @@ public class FriendsTests : GameTest
         Assert.Equal((3, Booster.ITEM_GIFT_LIFE, "100002"), (gift.type, gift.item, gift.sid));
     }
 
+    /// <summary>
+    /// The friends' pictures shown on the lock of episode 2, and whether its coins show.
+    /// </summary>
+    static (string, bool) Lock()
+    {
+        string path = "Canvas/Map/scrollView/mapPic/episodes/EpisodeUnlock2/";
+        var shown = Enumerable.Range(1, 3).Where(i => Shown(path + "avatar" + i));
+        return (string.Join(",", shown.Select(i => Find(path + "avatar" + i + "/icon").GetComponent<Image>().sprite.name)), Shown(path + "coin1"));
+    }
+
     [Fact]
-    public void KeysFromThreeDistinctFriendsUnlockTheEpisodeOnlyAtItsEnd()
+    public void KeysFromThreeDistinctFriendsInTwoRunsUnlockTheEpisodeOnlyAtItsEnd()
     {
         CheatsAndHelpers.SetLevelProgress(19);
         AskAll("100001", Booster.ITEM_OPEN_EPISODE);
@@ -157,11 +167,17 @@ public class FriendsTests : GameTest
         Assert.Equal(new[] { "100002", "100003" }, Map.Instance.episodes[0].sids);
         Assert.False(Interactable(Chip(21)));
 
+        EngineLoop.Quit();
+        Restart();
+        Assert.Equal(("100002,100003", false), Lock());
         AcceptAll("100004");
         AcceptAll("100001");
         Assert.Equal(new[] { 2 }, Main.user.unlockedEpisodes);
         Assert.True(Interactable(Chip(21)));
         Assert.Empty(Http.Load().Get("100001").inbox);
+        EngineLoop.Quit();
+        Restart();
+        Assert.Equal(("100002,100003,100004", false), Lock());
     }
 
     [Fact]
