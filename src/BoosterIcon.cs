@@ -57,8 +57,8 @@ public class BoosterIcon : MonoBehaviour
         SoundCollection.PlaySound("sound_click_button");
         if (locked)
         {
-            // A locked slot waits for the next booster to unlock.
-            BoosterBlocked.Instance.InitInfo(true, Booster.list.First(next => next.levelNeed > Main.user.levelsHistory.Count).levelNeed);
+            // A locked slot names the level of the booster that will fill it.
+            BoosterBlocked.Instance.InitInfo(true, booster.levelNeed);
         }
         else if (deactivated)
         {

@@ -506,6 +506,7 @@ public class MainGame : Dialog
 			rect.localScale = new Vector3(0.9f, 0.9f, 0.9f);
 			if (i > unlockedBoostersCount)
 			{
+				boosterController.booster = Booster.list[i];
 				booster.GetComponent<BoosterIcon>()._Lock();
 				continue;
 			}

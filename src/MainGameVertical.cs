@@ -458,6 +458,7 @@ public class MainGameVertical : Dialog
             rectTransform.localScale = new Vector3(0.8f, 0.8f, 1);
             if(i> startIndex)
 			{
+				boosterIco.booster = Booster.list[i];
 				boosterIco._Lock();
 				continue;
 			}

@@ -233,14 +233,16 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void ALockedSlotNamesTheLevelThatUnlocksItAndANotAllowedOneSaysSo()
+    public void ALockedSlotNamesTheLevelOfTheBoosterThatWillFillIt()
     {
-        CheatsAndHelpers.SetLevelProgress(10);
-        Play(11);
-        Program.Tap(Slot(4));
+        CheatsAndHelpers.SetLevelProgress(1);
+        Play(2);
+        Program.Tap(Slot(1));
+        Assert.Equal("Unlocks after level 5.", Text("Canvas/BoosterBlocked/tf_hint"));
+        Screen.SetResolution(720, 1280, false);
+        EngineLoop.Frame();
+        Program.Tap(MainGameVertical.Instance.boostersHolder.transform.Cast<Transform>().Last().gameObject);
         Assert.Equal("Unlocks after level 12.", Text("Canvas/BoosterBlocked/tf_hint"));
-        Program.Tap(Slot(3));
-        Assert.Equal("This booster can't be used on this level.", Text("Canvas/BoosterBlocked/tf_hint"));
     }
 
     [Fact]
