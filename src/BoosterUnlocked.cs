@@ -68,8 +68,8 @@ public class BoosterUnlocked : Dialog
 					LevelCompleted.Instance.dialogsToClose.Add(this);
 					Booster booster = Booster.list[i];
 					
-					// Sets the count to the shop pack size, replacing any previous count.
-					booster.count = ShopGoods.GetItemById(booster.id).count;
+					// Adds the shop pack size to the count.
+					booster.count += ShopGoods.GetItemById(booster.id).count;
 					booster.SetIcon(icon);
 					tf_name.text = booster.hintText;
 					tf_booster_name.text = booster.title;	

@@ -246,13 +246,19 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void BoosterUnlockedShowsOnlyWhenItsLevelIsTheNextOne()
+    public void BoosterUnlockedAddsThePackOnlyWhenItsLevelIsTheNextOne()
     {
-        CheatsAndHelpers.SetLevelProgress(3);
-        BoosterLolipop.instance.count = 7;
+        CheatsAndHelpers.SetLevelProgress(2);
+        BoosterLolipop.instance.count = 2;
         Level.current = LevelsData.getLevel(3);
         BoosterUnlocked.Instance.InitInfo();
-        Assert.Equal(7, BoosterLolipop.instance.count);
+        Assert.Equal(5, BoosterLolipop.instance.count);
+        Assert.True(Open("BoosterUnlocked(Clone)"));
+
+        Tap("BoosterUnlocked(Clone)/buttonContinue");
+        CheatsAndHelpers.SetLevelProgress(3);
+        BoosterUnlocked.Instance.InitInfo();
+        Assert.Equal(5, BoosterLolipop.instance.count);
         Assert.False(Open("BoosterUnlocked(Clone)"));
     }
 
