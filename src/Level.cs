@@ -49,9 +49,9 @@ class Level
 	}
 
 	/// <summary>
-	/// Comparisons are strict, so a score equal to a threshold earns the lower rating.
+	/// A score equal to a threshold earns that star.
 	/// scoresStars[0] is not read, and the result is never below 1. Example with {1000, 2000,
-	/// 3000}: 3000 gives 2, 3001 gives 3 and 0 gives 1.
+	/// 3000}: 2999 gives 2, 3000 gives 3 and 0 gives 1.
 	/// </summary>
 	internal static int GetStarsCount(long scores, LevelInfo level = null)
 	{
@@ -60,11 +60,11 @@ class Level
 			level = current;
 		}
 
-		if (scores > level.scoresStars[2])
+		if (scores >= level.scoresStars[2])
 		{
 			return 3;
 		}
-		else if (scores > level.scoresStars[1])
+		else if (scores >= level.scoresStars[1])
 		{
 			return 2;
 		}

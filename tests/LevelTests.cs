@@ -218,7 +218,7 @@ public class LevelTests : GameTest
         Moves(1, 2);
         Moves(24);
         Assert.Equal(1000000, Main.user.levelsHistory[1]);
-        Assert.Equal(2, Level.GetStarsCount(1800));
+        Assert.Equal(3, Level.GetStarsCount(1800));
         Tap("LevelCompleted(Clone)/buttonClose");
         EngineLoop.Run(3.5f);
         Assert.False(Open("LevelStart(Clone)"));
