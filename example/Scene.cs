@@ -294,7 +294,7 @@ public static class Scene
         boosters.GetComponent<RectTransform>().sizeDelta = new Vector2(720, 200);
         Children(boosters.transform, typeof(Image), "boostersHolder", "boosterUseInfo", "shadow");
         Make(boosters.transform, "boosterUseInfo/tf_discription", typeof(Text));
-        Make(panel.transform, boostersPath + "menu/shadow", typeof(Image));
+        Make(panel.transform, boostersPath + "menu/shadow", typeof(Image)).SetActive(false);
         Add<SoundSettings>(panel.transform.FindChild(boostersPath + "menu").gameObject);
         Make(panel.transform, boostersPath + "LevelIco/LevelNumer", typeof(Text));
         Make(panel.transform, boostersPath + "LevelIco/ico", typeof(Image));
