@@ -554,10 +554,10 @@ public class MainGame : Dialog
 		setPosition();
 		try
 		{
-			// Only shown in landscape, and only once the game has started. The scale and position
-			// above are applied even if this check throws and the exception is swallowed.
+			// Only shown in landscape or on a square screen, and only once the game has started. The
+			// scale and position above are applied even if this check throws and the exception is swallowed.
 			if (StatusBar.Instance.isGameStarted)
-				gameObject.SetActive(Screen.width > Screen.height);
+				gameObject.SetActive(Screen.width >= Screen.height);
 			else
 				gameObject.SetActive(false);
 		}
