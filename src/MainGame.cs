@@ -506,6 +506,7 @@ public class MainGame : Dialog
 			rect.localScale = new Vector3(0.9f, 0.9f, 0.9f);
 			if (i > unlockedBoostersCount)
 			{
+				boosterController.booster = Booster.list[i];
 				booster.GetComponent<BoosterIcon>()._Lock();
 				continue;
 			}
@@ -553,10 +554,10 @@ public class MainGame : Dialog
 		setPosition();
 		try
 		{
-			// Only shown in landscape, and only once the game has started. The scale and position
-			// above are applied even if this check throws and the exception is swallowed.
+			// Only shown in landscape or on a square screen, and only once the game has started. The
+			// scale and position above are applied even if this check throws and the exception is swallowed.
 			if (StatusBar.Instance.isGameStarted)
-				gameObject.SetActive(Screen.width > Screen.height);
+				gameObject.SetActive(Screen.width >= Screen.height);
 			else
 				gameObject.SetActive(false);
 		}
