@@ -178,7 +178,7 @@ public class LevelTests : GameTest
                 .Where(place => !Cell.GetCell(place).graphic.shadow.activeSelf && !pair.Contains(place))
                 .Select(place => Cell.GetBall(place).color).ToArray();
             Assert.Single(line.Distinct());
-            Assert.Single(pair.Where(place => Cell.GetBall(place).color == line[0]));
+            Assert.Single(pair, place => Cell.GetBall(place).color == line[0]);
             Assert.True(MatchEngine.Swap((int)pair[0].x, (int)pair[0].y, (int)pair[1].x, (int)pair[1].y));
             Assert.True(Scores.current >= 60 * (line.Length + 1));
             Assert.Equal(id, Main.user.tutorial.Count);
