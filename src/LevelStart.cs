@@ -92,9 +92,10 @@ public class LevelStart : Dialog
         Globals.endGameInitialized = false;
         Globals.gameEndingStarted = false;
         // A tutorial level's key seeds its field, so the allowed swap makes the line its step shows.
-        if (Tutorial.GetKey(levelId) != -1)
+        int key = Tutorial.GetKey(levelId);
+        if (key != -1)
         {
-            Globals.rand = new MTRandom(Tutorial.GetKey(levelId));
+            Globals.rand = new MTRandom(key);
         }
         Globals.field.CreateField(Level.current);
         GameEvents.OnGameInitialized();
