@@ -26,9 +26,9 @@ public class CreateLevelandSetPosition : MonoBehaviour {
         for (int i = 1; i <= 125; i++)
         {
             string[] strArray = readData[i - 1].Split(new string[] {" ","/" }, System.StringSplitOptions.None);
-            float x = float.Parse(strArray[0]);
+            float x = float.Parse(strArray[0], System.Globalization.CultureInfo.InvariantCulture);
 
-            float y = float.Parse(strArray[1]);
+            float y = float.Parse(strArray[1], System.Globalization.CultureInfo.InvariantCulture);
             // The file's y points down, so y 100 becomes 500; both coordinates are truncated.
             GameObject.Find("levelChip" + i).GetComponent<RectTransform>().position = new Vector3((int)x,(int)(-y) + 600,0);
         }

@@ -31,9 +31,9 @@ public class SavePositions : MonoBehaviour
             // Splitting "(x, y, z)" leaves empty fields before x and after each comma, so x is
             // index 1 and y index 3.
             string[] strArray = readData[i - 1].Split(new string[] { " ", "/" ,",",")","(" }, System.StringSplitOptions.None);
-            x = float.Parse(strArray[1]);
+            x = float.Parse(strArray[1], System.Globalization.CultureInfo.InvariantCulture);
 
-            y = float.Parse(strArray[3]);
+            y = float.Parse(strArray[3], System.Globalization.CultureInfo.InvariantCulture);
             GameObject.Find("levelChip" + i).transform.position = new Vector3(x, y, 0);
         }
     }

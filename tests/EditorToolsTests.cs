@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -30,6 +31,8 @@ public class EditorToolsTests : GameTest
         Find(Chip(1)).transform.position = new Vector3(1, 2, 0);
         lines[1] = new Vector3(12.5f, -30.5f, 0).ToString();
         File.WriteAllLines("position.txt", lines);
+        // A machine whose decimal separator is a comma reads the file as it was written.
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Program.Menu("SavePositions", "Load Position");
         Assert.Equal(first, At(1));
         Assert.Equal(new Vector3(12.5f, -30.5f, 0), At(2));
@@ -51,6 +54,7 @@ public class EditorToolsTests : GameTest
         lines[0] = "10.7 100";
         lines[1] = "30/250.9";
         File.WriteAllLines("levels_position.txt", lines);
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Program.Menu("Tools", "SetPosition");
         Assert.Equal(new Vector3(10, 500, 0), At(1));
         Assert.Equal(new Vector3(30, 350, 0), At(2));
