@@ -22,6 +22,11 @@ public class CoinsBought : MonoBehaviour
 		
 		Hide();
 	}
+	void OnDestroy()
+	{
+		GameEvents.OnLocanizationChanged -= UpdateLocalization;
+	}
+
 	void UpdateLocalization()
 	{
 		tf_title.text = Localization.t("coins_bought_title");

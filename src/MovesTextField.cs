@@ -12,6 +12,11 @@ public class MovesTextField : MonoBehaviour {
         GameEvents.OnAddMovesAnimationPlay += OnAddMovesAnimationPlayHandler;
 	}
 
+    void OnDestroy()
+    {
+        GameEvents.OnAddMovesAnimationPlay -= OnAddMovesAnimationPlayHandler;
+    }
+
     void Update () {
 	
 	}
