@@ -8,6 +8,9 @@ public class BoosterBlocked : MonoBehaviour
     public Button buttonClose;
     public Text tf_title;
 
+    private bool locked;
+    private int levelID;
+
     private static BoosterBlocked _instance;
     public static BoosterBlocked Instance
     {
@@ -25,6 +28,11 @@ public class BoosterBlocked : MonoBehaviour
         UpdateLocalization();
     }
 
+    void OnDestroy()
+    {
+        GameEvents.OnLocanizationChanged -= UpdateLocalization;
+    }
+
     public void Hide()
     {
         this.gameObject.SetActive(false);
@@ -32,6 +40,8 @@ public class BoosterBlocked : MonoBehaviour
 
     public void InitInfo(bool locked, int levelID)
     {
+        this.locked = locked;
+        this.levelID = levelID;
         if (locked)
         {
             tf_hint.text = Localization.t("boosterBlocked_hint_locked", levelID);
@@ -47,6 +57,6 @@ public class BoosterBlocked : MonoBehaviour
     public void UpdateLocalization()
     {
         tf_title.text = Localization.t("boosterBlocked_title");
-        tf_hint.text = Localization.t("boosterBlocked_hint");    
+        tf_hint.text = locked ? Localization.t("boosterBlocked_hint_locked", levelID) : Localization.t("boosterBlocked_hint");    
     }
 }
