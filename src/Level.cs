@@ -110,7 +110,7 @@ class Level
 
 				temp = Cell.GetCell(GameConfig.FIELD_SIZE - 1 - x, y);
 
-				if (!temp.isWhole)
+				if (temp != null && !temp.isWhole)
 				{
 					leftNotProtected = false;
 				}
