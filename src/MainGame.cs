@@ -37,6 +37,7 @@ public class MainGame : Dialog
 
 	float upShiftBoosters = 0f;
 	float boostersOrigY;
+	Coroutine showAnimation;
 
 	static MainGame _instance;
 	public GameObject boosterPrefab;
@@ -307,7 +308,12 @@ public class MainGame : Dialog
 		transform.position = new Vector3(0f, 0, 0f);
 
 		if (Globals.ShowAnimation)
-			Globals.field.StartCoroutine(ShowAnimation());
+		{
+			// A call during the slide starts it again, so only one slide moves the panels.
+			if (showAnimation != null)
+				Globals.field.StopCoroutine(showAnimation);
+			showAnimation = Globals.field.StartCoroutine(ShowAnimation());
+		}
 		else
 		{
 			boosters.GetComponent<RectTransform>().anchoredPosition = new Vector3(-410, -90f, 0f);

@@ -34,6 +34,7 @@ public class MainGameVertical : Dialog
     private float upShiftBoosters;
 
 	private float boostersOrigY;
+	private Coroutine showAnimation;
 
 	public GameObject boosterPrefab;
 
@@ -295,8 +296,11 @@ public class MainGameVertical : Dialog
 		else
 			{
 				// Runs on the field's object, so the slide keeps going even if this dialog is
-				// deactivated by OnScreenSizeChanged.
-				Globals.field.StartCoroutine(ShowAnimation());
+				// deactivated by OnScreenSizeChanged. A call during the slide starts it again, so
+				// only one slide moves the panels.
+				if (showAnimation != null)
+					Globals.field.StopCoroutine(showAnimation);
+				showAnimation = Globals.field.StartCoroutine(ShowAnimation());
 			}
 		
 		

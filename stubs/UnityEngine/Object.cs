@@ -124,6 +124,8 @@ namespace UnityEngine
             return c;
         }
 
+        public void StopCoroutine(Coroutine routine) => routine.done = true;
+
         public void StopAllCoroutines() => EngineLoop.coroutines.FindAll(c => ReferenceEquals(c.owner, this)).ForEach(c => c.done = true);
     }
 
