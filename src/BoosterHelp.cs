@@ -94,9 +94,13 @@ public class BoosterHelp : Dialog
 		Http.OnFail += OnFail; 		
 		ServerAPI.BuyItems (delegate(JSONObject json) {
 			Http.OnFail -= OnFail;
-			// The booster count only grows once the server accepts the purchase.
+			// The booster count only grows once the server accepts the purchase. A refusal gives
+			// the coins back and the button again.
 			if(ServerData.BuyItemRespond(json)){
 				BuyBoosterRespond();}
+			else {
+				Main.user.coins += ShopGoods.GetItemPrice(booster.id);
+				OnFail();}
 		}, ShopGoods.GetItemById(booster.id).id);
 	}
 

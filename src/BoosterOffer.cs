@@ -112,6 +112,9 @@ public class BoosterOffer : Dialog
 				FacebookController.onConnectCanceled -= OnConnectCanceled;
 				FacebookController.onConnectSuccess -= SendBuyBooster;
 			BuyBoosterRespond();}
+				else {
+					Main.user.coins += ShopGoods.GetItemPrice(currentBooster.id);
+					OnFail();}
 			}, 
 			ShopGoods.GetItemById(currentBooster.id).id);
 	}
@@ -168,9 +171,13 @@ public class BoosterOffer : Dialog
 				try{
 					Http.OnFail -= OnFail;
 				} catch{}
-				// callback runs only on an accepted response. Failures go through OnFail instead.
+				// callback runs only on an accepted response. Failures and refusals go through OnFail
+				// instead, a refusal giving the coins back.
 				if(ServerData.BuyItemRespond(json))
 					callback();
+				else {
+					Main.user.coins += ShopGoods.GetItemPrice(currentBoosterId);
+					OnFail();}
 			}, 
 			ShopGoods.GetItemById(currentBoosterId).id);
 	}
