@@ -138,6 +138,7 @@ public class Messages : Dialog
     private void ShowMessages()
     {
         int index = 0;
+        ableToCheck = 0;
         foreach (MessageItem m in messages)
         {
             m.rect.anchoredPosition = new Vector2(5, -80 * index++ - 6);
@@ -161,7 +162,8 @@ public class Messages : Dialog
         int decr = 0;
         for (int i = 0; i < count; i++)
         {
-            ServerData.messageEntities.Remove(messages[i - decr].entity);
+            if (messages[i - decr].type == 2 || messages[i - decr].type == 3)
+                ServerData.messageEntities.Remove(messages[i - decr].entity);
             if (messages[i - decr].type == 2)
             {
                 // A type 2 message is answered with a type 3 notification to its sender.
