@@ -57,6 +57,10 @@ public class Shop : Dialog
     public void InitInfo()
     {
         SoundCollection.PlaySound("sound_click_button");
+        // OnHide stops the title's updates, so each show starts them again.
+        GameEvents.OnLocanizationChanged -= UpdateLocalization;
+        GameEvents.OnLocanizationChanged += UpdateLocalization;
+        UpdateLocalization();
         
         fillShopItems();
         RectTransform rectItem = GetComponent<RectTransform>();
